@@ -113,7 +113,7 @@ namespace FenreLin.BData
 
 			ConnectToDataGraph(dataGraph);
 			dataGraph.ResetDataGraph();
-			dataGraph.LabelsControl.AdjustWidth();
+			dataGraph.LabelsControl.AdjustWidth(0);
 			dataGraph.Title.Text = this.Title;
             dataGraph.ViewMode = GraphViewMode.CombineChannels;
 

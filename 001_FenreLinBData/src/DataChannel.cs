@@ -2,10 +2,6 @@ using System;
 
 namespace FenreLin.BData
 {
-	/// <summary>
-	/// Delegate to notify about upcoming overruns in channel.
-	/// </summary>
-	public delegate void DataChannelOverrunHandler (int channelIndex);
 
     /// <summary>
     /// Value storing class

@@ -136,7 +136,7 @@ namespace FenreLin.BData
 				TimeSpan ts = gapStart - dt;
 				// Samples recorded between the previous resume and this gap, e.g. 10 s at 250 Hz
 				// gives 2500.
-				long sc = (long)(ts.TotalSeconds * this.MasterSampleRate);
+				long sc = (long)Math.Round(ts.TotalSeconds * this.MasterSampleRate);
 				if(scanElapsed + sc > scan)
 					break;
 				dt = tb.DateTime;
@@ -165,11 +165,11 @@ namespace FenreLin.BData
 				}
 
 				TimeSpan ts = gapStart - dt;
-				scan		+= (long)(ts.TotalSeconds * this.MasterSampleRate);
+				scan		+= (long)Math.Round(ts.TotalSeconds * this.MasterSampleRate);
 				dt			= tb.DateTime;
 			}
 
-			scan			+= (long)((dateTime-dt).TotalSeconds * this.MasterSampleRate);
+			scan			+= (long)Math.Round((dateTime-dt).TotalSeconds * this.MasterSampleRate);
 
 			return scan;
 		}

@@ -12,7 +12,6 @@ namespace FenreLin.BData
 	/// Non real time navigation over vaious types of recordings
 	/// Used masterSampleRate for calculations
 	/// </summary>
-	 public delegate void GotoDateTimeDelegate(DateTime dateTime);
 
 	 /// <summary>
 	 /// Steps a DataReader through a recorded file by date and time, redraws the graph, and

@@ -183,7 +183,7 @@ namespace FenreLin.BData
         {
             if (m_DataGraph == null)
                 return;
-            if (m_DataGraph.ViewMode == ViewMode.Unset)
+            if (m_DataGraph.ViewMode == GraphViewMode.SeparateChannels)
                 return;
 
             double max = m_DataGraph.CombineScale.MaxValue;

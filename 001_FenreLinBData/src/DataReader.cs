@@ -417,7 +417,7 @@ namespace FenreLin.BData
                 for (int k = 0; k < NumberOfChannels; k++)
                 {
                     double value = Double.Parse(valuesStr[k+offset]);
-                    dataArray[index++] = value;
+                    dataArray[index++] = Convert.ChangeType(value, ChannelInfos[k].ElementType);
                 }
 			}
 
@@ -447,7 +447,7 @@ namespace FenreLin.BData
 					{
 						for(int j=0; j<NumberOfChannels; j++)
 						{
-							m_RawDataBuffer[pos] = 0.0;
+							m_RawDataBuffer[pos] = Convert.ChangeType(0.0, ChannelInfos[j].ElementType);
 							pos++;
 						}
 					}

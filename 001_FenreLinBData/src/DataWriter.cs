@@ -63,7 +63,7 @@ namespace FenreLin.BData
 		public DataWriter(string name)
 			: base(name)
 		{
-			construct("data");
+			construct(".data");
 		}
 
 		public DataWriter(string name, string dataFileExt)

@@ -376,8 +376,8 @@ namespace FenreLin.BData
 
 			// Whether the drag ended below or above the item's current position decides, further
 			// down, whether the target index is shifted by one.
-			Directions origItemDirection = examComponent.GraphScreenLocation.Y <
-				screenLocation.Y ? Directions.Below : Directions.Above;
+			ElementsAlignment origItemDirection = examComponent.GraphScreenLocation.Y <
+				screenLocation.Y ? ElementsAlignment.Below : ElementsAlignment.Above;
 			ExamComponent movedItem = null;
 			int movedItemIndex;
 			for( movedItemIndex = 0; movedItemIndex < m_itemsList.Count;
@@ -405,7 +405,7 @@ namespace FenreLin.BData
 							temp.ComponentContainer.Size.Height )
 							break;
 				}
-				if( origItemDirection == Directions.Above )
+				if( origItemDirection == ElementsAlignment.Above )
 					newItemIndex++;
 				// A shift past the end is clamped to the last slot.
 				if( newItemIndex == m_itemsList.Count )

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System;
 
-using EegControls;
+using FenreLin.EegControls;
 
 
 namespace FenreLin.BData
