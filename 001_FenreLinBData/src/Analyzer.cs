@@ -128,6 +128,9 @@ namespace FenreLin.BData
 			m_AnalReaderPump.SetupFromReader();
 			m_AnalReaderPump.AddNode(m_Filter);
 			m_Filter.DataSource = m_AnalReaderPump;
+			// The default pass-through filter takes the pump's clock; the record copies it below.
+			if (m_Filter is DataReaderPump)
+				((DataReaderPump)m_Filter).SetupFromReader();
 			m_Filter.AddNode(m_AnalRecord);
 			m_AnalRecord.DataSource = (IDataSource)m_Filter;
 			m_AnalRecord.SetupFromDataSource();

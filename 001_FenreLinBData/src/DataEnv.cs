@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Xml.Serialization;
@@ -156,10 +156,10 @@ namespace FenreLin.BData
 			 if (View != null)
 				 View.MoveCenter();
 
+			 m_DataGraph.ResumeDrawing();
+
 			 if (drawGraph)
 				 m_DataGraph.RefreshDataGraph();
-
-			 m_DataGraph.ResumeDrawing();
 			 return true;
 		 }
 
@@ -190,6 +190,13 @@ namespace FenreLin.BData
 		 {
 			 if (!m_Reader.Opened) return;
 
+			 // The play thread draws through Control.Invoke, so messages are pumped while it ends.
+			 StopPlay();
+			 while (m_Thread != null && m_Thread.IsAlive)
+			 {
+				 Application.DoEvents();
+				 Thread.Sleep(10);
+			 }
 			 m_Reader.Close();
 
 			 m_NavToolbar = null;

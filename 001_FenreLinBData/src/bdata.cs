@@ -1560,8 +1560,10 @@ namespace FenreLin.BData
             // The analysis starts from the navigator's current timeline time, so it must be read
             // before any view switch.
             DateTime timeLineDateTime = Navigator.Reader.Buffer.TimeLineDateTime;
-            Analyzer.StartAnalysis(timeLineDateTime);
+            // The view is shown first so the analysis graph has its window handle before the pump
+            // thread draws: without one, Invoke is not required and it draws on the pump thread.
             SetAnalysisView();
+            Analyzer.StartAnalysis(timeLineDateTime);
             // ensure that analysis buffer is following real time
             Analyzer.View.MoveEnd();
             // This prevents messing up when starting analysis is done right 
