@@ -138,6 +138,7 @@ namespace FenreLin.BData
             InitializeComponent();
             m_Menu = new ContextMenu();
             m_Menu.Popup += new EventHandler(m_Menu_Popup);
+            m_MenuItemCalculateAll.Click += delegate { CalculatorMenu_Clicked(null, "Calculate all"); };
 
             m_DataGraph1 = new DataGraph();
             m_DataGraph2 = new DataGraph();

@@ -43,8 +43,11 @@ namespace FenreLin.BData
 
                     // e.g. a stored 250 becomes 2.5. Result channels are addressed by the same
                     // index as incoming channels, so both buffers need the same channel count.
+                    // The quotient is stored in the result channel's element type (a float
+                    // channel does not take a double).
                     data = Convert.ToDouble(m_IncommingDataBuffer.DataChannels[channelIndex].GetData(scanIndex)) / 100;
-                    calcResultToFill.DataBuffer.DataChannels[channelIndex].AddData(data);
+                    DataChannel resultChannel = calcResultToFill.DataBuffer.DataChannels[channelIndex];
+                    resultChannel.AddData(Convert.ChangeType(data, resultChannel.ChannelInfo.ElementType));
 				}
 			}
 		}

@@ -1351,6 +1351,8 @@ namespace FenreLin.BData
                     timelineTime);
                 CalculatorsContainer.FeedData(dataFragments, scansToBeProcessed);
                 CalculatorsContainer.Calculate();
+                foreach (Calculator c in CalculatorsContainer.Calculators)
+                    c.AddCurrentResultToListViewAndDraw();
             }
             else // single calculator
             {
