@@ -1,0 +1,315 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using FenreLin.BData;
+using Xunit;
+
+namespace FenreLin.Tests
+{
+    /// <summary>
+    /// The review jobs, with the sample recording opened as the review example opens it: through
+    /// ExamComponentCreator into an ExamContainer on a shown form, each exam with a
+    /// SampleCalculator.
+    /// </summary>
+    public class ReviewTests : IDisposable
+    {
+        static readonly string Sample = Path.GetFullPath(Path.Combine(
+            AppDomain.CurrentDomain.BaseDirectory, "../../../../examples/data/sample.info"));
+        static readonly DateTime Start = new DateTime(2021, 3, 15, 9, 30, 0);
+
+        readonly Form m_Form = new Form();
+        readonly ExamContainer m_Container = new ExamContainer();
+
+        public ReviewTests()
+        {
+            ExamComponent.ExamComponentCreator = new ExamComponentCreator("ReviewTests");
+            m_Form.Size = new Size(1000, 700);
+            m_Container.Dock = DockStyle.Fill;
+            m_Form.Controls.Add(m_Container);
+            m_Form.Show();
+        }
+
+        public void Dispose()
+        {
+            foreach (ExamComponent exam in m_Container.Items)
+                exam.Close();
+            m_Form.Dispose();
+        }
+
+        ExamComponent Create()
+        {
+            ExamComponent exam = ExamComponent.CreateFromFile(Sample);
+            CalculatorsContainer calculators = new CalculatorsContainer();
+            calculators.AddCalculator(new SampleCalculator("Sample", calculators));
+            exam.CalculatorsContainer = calculators;
+            return exam;
+        }
+
+        ExamComponent Open()
+        {
+            ExamComponent exam = Create();
+            m_Container.AddExamComponent(exam);
+            Application.DoEvents();
+            return exam;
+        }
+
+        static void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 500 && !condition(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            Assert.True(condition());
+        }
+
+        static MenuItem Item(Menu menu, string text)
+        {
+            foreach (MenuItem item in menu.MenuItems)
+            {
+                if (item.Text == text)
+                    return item;
+                MenuItem sub = Item(item, text);
+                if (sub != null)
+                    return sub;
+            }
+            return null;
+        }
+
+        static Control Find(Control parent, string name)
+        {
+            return parent.Controls.Find(name, true)[0];
+        }
+
+        static int CountPixels(Bitmap bitmap, Color color)
+        {
+            Rectangle all = new Rectangle(Point.Empty, bitmap.Size);
+            BitmapData data = bitmap.LockBits(all, ImageLockMode.ReadOnly, PixelFormat.Format32bppArgb);
+            int[] pixels = new int[bitmap.Width * bitmap.Height];
+            System.Runtime.InteropServices.Marshal.Copy(data.Scan0, pixels, 0, pixels.Length);
+            bitmap.UnlockBits(data);
+            return Array.FindAll(pixels, p => p == color.ToArgb()).Length;
+        }
+
+        static DateTime TimeLine(ExamComponent exam)
+        {
+            return exam.Navigator.Reader.Buffer.TimeLineDateTime;
+        }
+
+        [Fact]
+        public void OpenedRecordingShowsTitleChannelsEventsAndTraces()
+        {
+            ExamComponent exam = Open();
+            DataGraphT graph = exam.Navigator.DataGraph;
+
+            Assert.Equal("sample", graph.Title.Text);
+            Assert.Equal(3, graph.Channels.Count);
+            Assert.Equal(4, m_Container.EventsListControl.ListBoxEvents.Items.Count);
+            Assert.Equal(Start, TimeLine(exam));
+            graph.SetZoom(1024);
+            graph.RefreshDataGraph();
+            Assert.True(CountPixels(graph.Bitmap, Color.Red) > 0);
+
+            // Setting the graph up again with drawing asked for draws it at once on its new bitmap.
+            exam.SetupDataGraphs(ExamComponent.ExamComponentCreator.GetItem("FenreLin_Generic").GraphSettingsDefault, true);
+            Assert.True(CountPixels(graph.Bitmap, Color.White) > 0);
+        }
+
+        [Fact]
+        public void SeveralRecordingsAreLinkedFollowEachOtherAndCanBeRemoved()
+        {
+            ExamComponent a = Create(), b = Create();
+            m_Container.AddExamComponents(new ExamComponent[] { a, b });
+
+            Assert.Contains(b, a.LinkedComponents);
+            Assert.Contains(a, b.LinkedComponents);
+            a.Navigator.DataGraph.SetZoom(256);
+            a.Navigator.Right();
+            Assert.NotEqual(Start, TimeLine(a));
+            Assert.Equal(TimeLine(a), TimeLine(b));
+
+            b.RemoveFromContainer();
+            Assert.Equal(new ExamComponent[] { a }, m_Container.Items.ToArray());
+            Assert.Same(a, m_Container.ActiveExamComponent);
+        }
+
+        [Fact]
+        public void NavigatorStepsPagesAndGoesHomeAndEnd()
+        {
+            ExamComponent exam = Open();
+            Navigator navigator = exam.Navigator;
+            navigator.DataGraph.SetZoom(1024);
+            long view = navigator.View.SizeInScans;
+            Func<long> scan = () => navigator.Reader.Buffer.TimeLineExamScan;
+
+            navigator.Right();
+            Assert.Equal(view / 10, scan());
+            navigator.PageRight();
+            Assert.Equal(view / 10 + view, scan());
+            navigator.Left();
+            Assert.Equal(view, scan());
+            navigator.PageLeft();
+            Assert.Equal(0, scan());
+            navigator.End();
+            Assert.Equal(navigator.Reader.SizeInScans(), scan());
+            navigator.Home();
+            Assert.Equal(0, scan());
+        }
+
+        [Fact]
+        public void PlayStopsAtTheEndAndClosingStopsThePlayThread()
+        {
+            ExamComponent exam = Open();
+            Navigator navigator = exam.Navigator;
+            navigator.DataGraph.SetZoom(256);
+            FieldInfo thread = typeof(Navigator).GetField("m_Thread", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            navigator.Play();
+            WaitFor(() => navigator.PlayingState != DataProcessingState.Running);
+            Assert.Equal(navigator.Reader.SizeInScans(), navigator.Reader.Buffer.TimeLineExamScan);
+            WaitFor(() => !((Thread)thread.GetValue(navigator)).IsAlive);
+
+            navigator.Home();
+            navigator.PlayDelayMilliseconds = 200;
+            navigator.Play();
+            exam.Close();
+            Assert.False(((Thread)thread.GetValue(navigator)).IsAlive);
+        }
+
+        [Fact]
+        public void AnalysisFillsPausesAndResetsTheRecordAndToolbarsSwitchViews()
+        {
+            ExamComponent exam = Open();
+            DataRecord record = exam.Analyzer.AnalRecord;
+            exam.Analyzer.DataGraph.SetZoom(256);
+            Assert.Equal(250, record.Clock.MasterSampleRate);
+            // The pump thread draws through Invoke only when the graph has its window handle.
+            bool handleAtStart = false;
+            exam.Analyzer.AnalReaderPump.OnStartProcessing += delegate { handleAtStart = exam.Analyzer.DataGraph.IsHandleCreated; };
+
+            exam.StartAnalysis();
+            Assert.True(handleAtStart);
+            Assert.True(exam.GraphsContainer.Panel1Collapsed);
+            WaitFor(() => record.Clock.CurrentScan > 0);
+
+            exam.PauseAnalysis();
+            Application.DoEvents();
+            long paused = record.Clock.CurrentScan;
+            Thread.Sleep(300);
+            Application.DoEvents();
+            Assert.Equal(paused, record.Clock.CurrentScan);
+            exam.ResumeAnalysis();
+            WaitFor(() => record.Clock.CurrentScan > paused);
+
+            exam.Analyzer.AnalToolbar.btNavigate.PerformClick();
+            Assert.True(exam.GraphsContainer.Panel2Collapsed);
+            exam.Navigator.NavToolbar.btAnalysis.PerformClick();
+            Assert.True(exam.GraphsContainer.Panel1Collapsed);
+
+            exam.ResetAnalysis();
+            Assert.Equal(0, record.Clock.CurrentScan);
+            Assert.True(exam.GraphsContainer.Panel2Collapsed);
+            Assert.Equal(Analyzer.AState.reset, exam.Analyzer.State);
+
+            exam.Close();
+            FieldInfo thread = typeof(DataPump).GetField("m_Thread", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.False(((Thread)thread.GetValue(exam.Analyzer.AnalReaderPump)).IsAlive);
+        }
+
+        [Fact]
+        public void CalculateOneAndAllListAndDrawResults()
+        {
+            ExamComponent exam = Open();
+            exam.Navigator.End();
+            ContextMenu menu = exam.Navigator.DataGraph.contextMenuDataRegion;
+            CalculatorsContainer calculators = exam.CalculatorsContainer;
+
+            Item(menu, "Calculate").PerformClick();
+            Assert.Equal(1, calculators.ListView.Items.Count);
+            Item(menu, "Calculate all").PerformClick();
+            Assert.Equal(2, calculators.ListView.Items.Count);
+            Assert.Equal(2, calculators.Calculators[0].Results.Count);
+
+            calculators.ListView.Items[1].Selected = true;
+            Assert.Equal(calculators.ListView.Items[1].Text, calculators.DataGraph.Title.Text);
+        }
+
+        [Fact]
+        public void EventsListJumpsToAnEventAndFiltersTypes()
+        {
+            ExamComponent exam = Open();
+            EventsListControl events = m_Container.EventsListControl;
+            ListBox list = events.ListBoxEvents;
+
+            list.SelectedIndex = 2;
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(list, new object[] { new KeyEventArgs(Keys.Return) });
+            Assert.Equal(Start.AddSeconds(7.5), TimeLine(exam));
+
+            ListView types = (ListView)Find(events, "listView_EventsFilter");
+            types.Items[3].Checked = false;
+            Assert.Equal(3, list.Items.Count);
+        }
+
+        [Fact]
+        public void ContextMenuZoomsSwitchesTracesGridsAndToolbar()
+        {
+            ExamComponent exam = Open();
+            DataGraphT graph = exam.Navigator.DataGraph;
+            ContextMenu menu = graph.contextMenuDataRegion;
+
+            Item(menu, "Zoom In").PerformClick();
+            Assert.Equal(2.0, graph.DataBufferView.Zoom, 3);
+            Item(menu, "Zoom 5x").PerformClick();
+            Assert.Equal(5.0, graph.DataBufferView.Zoom, 3);
+            Item(menu, "Zoom Out").PerformClick();
+            Assert.Equal(2.5, graph.DataBufferView.Zoom, 3);
+            Item(menu, "Zoom default").PerformClick();
+            Assert.Equal(1.0, graph.DataBufferView.Zoom, 3);
+
+            Item(menu, "Combined traces").PerformClick();
+            Assert.Equal(GraphViewMode.SeparateChannels, graph.ViewMode);
+            bool grid = graph.GridVert;
+            Item(menu, "Vertical grid").PerformClick();
+            Assert.NotEqual(grid, graph.GridVert);
+            Item(menu, "Toolbar").PerformClick();
+            Assert.False(graph.Toolbar.Visible);
+        }
+
+        [Fact]
+        public void FontSizesContainerSettingsAndFormLayoutRoundTrip()
+        {
+            Open();
+            m_Container.SetFontSizes("Large");
+            ExamContainerSettings settings = ExamContainerSettings.CreateFromExamContainer(m_Container);
+            Assert.Equal("Large", settings.FontSizeName);
+            m_Container.SetFontSizes("Small");
+            settings.ApplyToExamContainer(m_Container);
+            Assert.Equal("Large", m_Container.GetFontSizeName());
+
+            FormLayout layout = new FormLayout();
+            layout.SetFromForm(m_Form);
+            Size size = m_Form.Size;
+            m_Form.Size = new Size(500, 400);
+            layout.ApplyToForm(m_Form);
+            Assert.Equal(size, m_Form.Size);
+        }
+
+        [Fact]
+        public void DroppedRecordingIsAdded()
+        {
+            DataObject files = new DataObject(DataFormats.FileDrop, new string[] { Sample });
+            DragEventArgs drag = new DragEventArgs(files, 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
+
+            m_Container.ExamContainer_DragEnter(m_Container, drag);
+            Assert.Equal(DragDropEffects.All, drag.Effect);
+            m_Container.ExamContainer_DragDrop(m_Container, drag);
+            Assert.Single(m_Container.Items);
+            Assert.Equal("sample", m_Container.Items[0].Navigator.DataGraph.Title.Text);
+        }
+    }
+}
