@@ -49,7 +49,7 @@ namespace EegAnalyzersB
 		protected string m_eventTypesToFeed = "Tech_Comment;Doctor_Comment;Time_Gap";
 
 		// EEG data as fed from client
-		protected DataBuffer m_eegBuffer;
+		protected DataBufferT m_eegBuffer;
 		// EEG buffer size in seconds
 		protected double m_eegBufferSizeInSec = 10.0;
 
@@ -116,6 +116,10 @@ namespace EegAnalyzersB
 			get
 			{
 				return m_iRunAnalyzerEvents;
+			}
+			set
+			{
+				m_iRunAnalyzerEvents = value;
 			}
 		}
 		/// <summary>
@@ -207,7 +211,7 @@ namespace EegAnalyzersB
 		/// and Eeg Events are fed in the EegBuffer.Events method with
 		/// FeedEvents method. Property accessor.
 		/// </summary>
-		public DataBuffer EegBuffer
+		public DataBufferT EegBuffer
 		{
 			get
 			{
@@ -392,7 +396,7 @@ namespace EegAnalyzersB
 		/// <returns>None</returns>
 		public static string GetAssemblyDirectory()
 		{
-			string codeBase = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+			string codeBase = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 			return(codeBase);
 		}
 
@@ -615,8 +619,8 @@ namespace EegAnalyzersB
 			}
 
 			// Base case: when k equals the range size, the only combination is the whole range.
-			// Each array is built by appending on the way back, so its elements come out in
-			// descending order, for example {4,3,2}.
+			// Each array is built by inserting at the front on the way back, so its elements come
+			// out in ascending order, for example {2,3,4}.
 			if (k == n2-n1+1)
 			{
 				ArrayList arr = new ArrayList();
@@ -639,7 +643,7 @@ namespace EegAnalyzersB
 				// append i element to each previous result and add to the result
 				foreach(ArrayList arr in restOfTheSet)
 				{
-					arr.Add(i);
+					arr.Insert(0, i);
 					theSet.Add(arr);
 				}
 			}
@@ -849,7 +853,7 @@ namespace EegAnalyzersB
 			}
 
 			// construct EEG buffer
-			m_eegBuffer = new DataBuffer("EEGdata", m_eegBufferSizeInSec);
+			m_eegBuffer = new DataBufferT("EEGdata", m_eegBufferSizeInSec);
 
 			DateTime startDateTime = m_examTechInfo.BeginDateTime;
 			m_eegBuffer.Clock = new DataClock(startDateTime, m_examTechInfo.sampleRate);
@@ -872,7 +876,7 @@ namespace EegAnalyzersB
 				DataChannelInfo chInfo
 					= new DataChannelInfo(name, ch.sampleRate, "uV", ch.uvPerBit, typeof(float));
 				DataChannel dataChannel
-					= new DataChannel(m_eegBuffer, chInd, chInfo);
+					= new DataChannel(m_eegBuffer.SizeInScans, chInd, chInfo);
 				// set selected chInfo in ChannelInfo
 				dataChannel.ChannelInfo.Selected =
 					(Array.IndexOf(m_examTechInfo.chChecked, chInd) != -1);
@@ -897,7 +901,7 @@ namespace EegAnalyzersB
 					m_examTechInfo.channels[chInd].sampleRate, "uV",
 					m_examTechInfo.channels[chInd].uvPerBit, typeof(float));
 				DataChannel dataChannel
-					= new DataChannel(m_eegBuffer, chInd, chInfo);
+					= new DataChannel(m_eegBuffer.SizeInScans, chInd, chInfo);
 				m_eegBuffer.AddDataChannel(dataChannel);
 			}
 		}
@@ -929,7 +933,7 @@ namespace EegAnalyzersB
 				m_iNode.AddTimeBreaks(timeBreaks);
 			}
 
-			((NodeImpl)m_rootExamComponent.Filter).StartProcessing(currentDateTime);
+			((NodeImpl)m_rootExamComponent.Analyzer.Filter).StartProcessing(currentDateTime);
 		}
 		/// <summary>
 		/// PauseProcessing.
@@ -946,7 +950,7 @@ namespace EegAnalyzersB
 			// playback was stopped
 			m_startScan = m_currentScan;
 			DateTime currentDateTime = m_dataSource.Clock.GetDateTime(m_currentScan);
-			((NodeImpl)m_rootExamComponent.Filter).PauseProcessing(currentDateTime);
+			((NodeImpl)m_rootExamComponent.Analyzer.Filter).PauseProcessing(currentDateTime);
 		}
 		#endregion // Common EegAnalyzer Private Methods
 
@@ -1149,7 +1153,7 @@ namespace EegAnalyzersB
 			else if (UseEegBuffer)
 			{
 				// we are using EEG buffer - add data, update the clock's current scan
-				m_eegBuffer.AddData(dataArray, numberOfScansFed, examScanNumber);
+				m_eegBuffer.AddData(dataArray, numberOfScansFed);
 				m_eegBuffer.Clock.CurrentScan = m_currentScan;
 				m_scansAnalyzed += numberOfScansFed;
 				// m_scansAnalyzed is a running total, so DrawStep fires only when a fed block
@@ -1479,7 +1483,7 @@ namespace EegAnalyzersB
 			{
 				// While the tree is stopped, the new settings are only stored; the epoch size is
 				// computed once, when it is still zero.
-				if (m_iNode.ProcessingState != DataProcessingState.Stopped)
+				if (m_iNode.ProcessingState != DataProcessingState.Stoped)
 				{
 					// initialize with running state
 					RunAnalyzerState runState = this.RunAnalyzerState;
@@ -1775,7 +1779,7 @@ namespace EegAnalyzersB
 				// reset EEG buffer
 				EegEvents.Reset();
 				// reset EEG buffers - if everything is checked do not clear channels
-				long numChecked = m_eegBuffer.DataChannels.FindAllSelected().Count;
+				long numChecked = m_eegBuffer.DataChannels.GetAllSelected().Count;
 				// If the buffer's selected count already matches the checked set, the data is
 				// cleared but the channels are kept; otherwise the channels are rebuilt so
 				// Selected reflects the current checks.

@@ -21,7 +21,7 @@ namespace EegAnalyzersB
         private Color m_gridColor = Color.LightGray;
         private Color m_backgroundColor = Color.FromArgb (255, 255, 255, 255);
 
-        private DataBuffer m_eegBuffer;
+        private DataBufferT m_eegBuffer;
         private Rectangle m_eegRect;
         private Rectangle m_labelsRect;
         private Graphics m_graphics;
@@ -41,7 +41,7 @@ namespace EegAnalyzersB
         //----------------
         // Initial setup
         //----------------
-        public EegImageBuilder(DataBuffer eegBuffer, Graphics graphics, Rectangle rect)
+        public EegImageBuilder(DataBufferT eegBuffer, Graphics graphics, Rectangle rect)
         {
             m_bitmap = null;
             m_graphics = graphics;
@@ -51,6 +51,10 @@ namespace EegAnalyzersB
             m_eegBuffer = eegBuffer;
             m_drawPoints = new PointF[m_eegBuffer.SizeInScans];
             SetupRegions();
+            if (s_screenWidth == 0)
+            {
+                SetupScreenSizes(m_graphics);
+            }
         }
         static private int s_screenWidth;
         static private int s_screenHeight;
@@ -59,7 +63,7 @@ namespace EegAnalyzersB
         static private double s_pixelsPerMm;
 
         // Preferable to use the constructor below
-        public EegImageBuilder(EegImageSettings eegImageSettings, DataBuffer eegBuffer, System.Windows.Forms.Panel panel)
+        public EegImageBuilder(EegImageSettings eegImageSettings, DataBufferT eegBuffer, System.Windows.Forms.Panel panel)
         {
             m_eventsFont = eegImageSettings.EventsFont;
             m_eventsBrush = eegImageSettings.EventsBrush;
@@ -81,7 +85,7 @@ namespace EegAnalyzersB
             m_eegBuffer = eegBuffer;
             m_drawPoints = new PointF[m_eegBuffer.SizeInScans];
             SetupRegions();
-            // The screen values are static and are filled once, by the first builder of this kind.
+            // The screen values are static and are filled once, by the first builder.
             if (s_screenWidth == 0)
             {
                 SetupScreenSizes(m_graphics);
