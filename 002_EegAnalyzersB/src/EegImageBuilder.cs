@@ -249,10 +249,10 @@ namespace EegAnalyzersB
         }
         private int EegScanToPixel(long scan)
         {
-            // This maps a scan to an x position relative to the acquisition pointer of channel 0,
-            // scaled by that channel's size. For example, with AcqPointer 1000, Size 500, width
-            // 400 and scan 1250, the result is Left + 200.
-            return m_eegRect.Left + (int)((scan - m_eegBuffer.DataChannels[0].AcqPointer)
+            // This maps an exam scan to an x position by its place in the buffer (the oldest scan
+            // at the left), scaled by channel 0's size. For example, with the clock at scan 1000,
+            // Size 500, width 400 and scan 750, the result is Left + 200.
+            return m_eegRect.Left + (int)(m_eegBuffer.ExamScanToBuffer(scan)
                                    / (double)(m_eegBuffer.DataChannels[0].Size) * m_eegRect.Width);
         }
         private void DrawEvents()
