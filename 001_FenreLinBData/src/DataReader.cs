@@ -345,8 +345,9 @@ namespace FenreLin.BData
                 DateTime start = e.DateTime.AddSeconds(-gap);
                 DateTime last = Clock.LastTimeBreak != null ? Clock.LastTimeBreak.DateTime : Clock.StartDateTime;
                 
-                // Verify that the start is after the last Time Break
-                if (start <= last)
+                // Verify that the start is after the last Time Break; a first gap may start at the
+                // exam start (writing began after the recording started)
+                if (start < last || (start == last && Clock.LastTimeBreak != null))
                 {
                     string message = "TimeBreak event is not valid: " +
                         "\nDateTime: " + e.DateTime.ToString() +

@@ -84,7 +84,7 @@ namespace FenreLin.BData
 
             AdjustPosition(numberOfScans);
 
-            DataGraphT graphT = m_Buffer.DataBufferView.DataGraphHelper.DataGraphT;
+            DataGraphT graphT = m_Buffer.DataBufferView.DataGraphHelper?.DataGraphT;
             if (graphT != null)
                 graphT.InvokeDrawData();
 
@@ -97,7 +97,7 @@ namespace FenreLin.BData
 
             AdjustPosition(numberOfScans);
 
-            DataGraphT graphT = m_Buffer.DataBufferView.DataGraphHelper.DataGraphT;
+            DataGraphT graphT = m_Buffer.DataBufferView.DataGraphHelper?.DataGraphT;
             if (graphT != null)
                 graphT.InvokeDrawData();
 
@@ -110,7 +110,7 @@ namespace FenreLin.BData
 
             AdjustPosition(numberOfScans);
 
-            DataGraphT graphT = m_Buffer.DataBufferView.DataGraphHelper.DataGraphT;
+            DataGraphT graphT = m_Buffer.DataBufferView.DataGraphHelper?.DataGraphT;
             if (graphT != null)
                 graphT.InvokeDrawData();
 
@@ -130,7 +130,7 @@ namespace FenreLin.BData
             {
                 m_Buffer.Reset();
                 
-                DataGraphT graphT = Buffer.DataBufferView.DataGraphHelper.DataGraphT;
+                DataGraphT graphT = Buffer.DataBufferView.DataGraphHelper?.DataGraphT;
                 if (graphT != null)
                     graphT.InvokeRefreshDataGraph();
             }

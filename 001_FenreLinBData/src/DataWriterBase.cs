@@ -66,6 +66,9 @@ namespace FenreLin.BData
 			double totalSecondsInBreak = (Clock.ExamDateTime - m_gapStartDateTime).TotalSeconds;
 			TimeBreak tm = new TimeBreak(Clock, Clock.ExamDateTime, totalSecondsInBreak);
 			Clock.AddTimeBreak(tm);
+			// The break now covers the scans that came in while not writing, so the scan count goes
+			// back to the scans written; otherwise the paused time would be counted twice.
+			Clock.CurrentScan = Clock.DateTimeToScan(tm.DateTime);
 
 			//add event
 			AddEvent(tm.CreateEvent());
