@@ -21,7 +21,7 @@ namespace EegAnalyzersB
         private Color m_gridColor = Color.LightGray;
         private Color m_backgroundColor = Color.FromArgb (255, 255, 255, 255);
 
-        private DataBuffer m_eegBuffer;
+        private DataBufferT m_eegBuffer;
         private Rectangle m_eegRect;
         private Rectangle m_labelsRect;
         private Graphics m_graphics;
@@ -41,7 +41,7 @@ namespace EegAnalyzersB
         //----------------
         // Initial setup
         //----------------
-        public EegImageBuilder(DataBuffer eegBuffer, Graphics graphics, Rectangle rect)
+        public EegImageBuilder(DataBufferT eegBuffer, Graphics graphics, Rectangle rect)
         {
             m_bitmap = null;
             m_graphics = graphics;
@@ -51,6 +51,10 @@ namespace EegAnalyzersB
             m_eegBuffer = eegBuffer;
             m_drawPoints = new PointF[m_eegBuffer.SizeInScans];
             SetupRegions();
+            if (s_screenWidth == 0)
+            {
+                SetupScreenSizes(m_graphics);
+            }
         }
         static private int s_screenWidth;
         static private int s_screenHeight;
@@ -59,7 +63,7 @@ namespace EegAnalyzersB
         static private double s_pixelsPerMm;
 
         // Preferable to use the constructor below
-        public EegImageBuilder(EegImageSettings eegImageSettings, DataBuffer eegBuffer, System.Windows.Forms.Panel panel)
+        public EegImageBuilder(EegImageSettings eegImageSettings, DataBufferT eegBuffer, System.Windows.Forms.Panel panel)
         {
             m_eventsFont = eegImageSettings.EventsFont;
             m_eventsBrush = eegImageSettings.EventsBrush;
@@ -81,7 +85,7 @@ namespace EegAnalyzersB
             m_eegBuffer = eegBuffer;
             m_drawPoints = new PointF[m_eegBuffer.SizeInScans];
             SetupRegions();
-            // The screen values are static and are filled once, by the first builder of this kind.
+            // The screen values are static and are filled once, by the first builder.
             if (s_screenWidth == 0)
             {
                 SetupScreenSizes(m_graphics);
@@ -245,10 +249,10 @@ namespace EegAnalyzersB
         }
         private int EegScanToPixel(long scan)
         {
-            // This maps a scan to an x position relative to the acquisition pointer of channel 0,
-            // scaled by that channel's size. For example, with AcqPointer 1000, Size 500, width
-            // 400 and scan 1250, the result is Left + 200.
-            return m_eegRect.Left + (int)((scan - m_eegBuffer.DataChannels[0].AcqPointer)
+            // This maps an exam scan to an x position by its place in the buffer (the oldest scan
+            // at the left), scaled by channel 0's size. For example, with the clock at scan 1000,
+            // Size 500, width 400 and scan 750, the result is Left + 200.
+            return m_eegRect.Left + (int)(m_eegBuffer.ExamScanToBuffer(scan)
                                    / (double)(m_eegBuffer.DataChannels[0].Size) * m_eegRect.Width);
         }
         private void DrawEvents()
