@@ -195,13 +195,14 @@ namespace FenreLin.BData
 		public void SaveResult(CalcResult calcResult)
 		{
 			// An empty directory falls back to the container directory plus a subfolder named
-			// after the title. If creating the directory throws, the dialog starts at C:\ instead,
-			// and that includes the case where no directory could be derived.
+			// after the title, relative to the current directory when the container has none. If
+			// creating the directory throws, the dialog starts at C:\ instead, and that includes
+			// the case where no directory could be derived.
 			if ((m_InitialSaveDirectory == null) || (m_InitialSaveDirectory == ""))
 			{
 				if (m_CalculatorsContainer != null)
 				{
-					m_InitialSaveDirectory = m_CalculatorsContainer.Directory + "\\" + m_Title;
+					m_InitialSaveDirectory = Path.Combine(m_CalculatorsContainer.Directory ?? "", m_Title);
 				}
 			}
 
