@@ -138,6 +138,27 @@ namespace FenreLin.Tests
         }
 
         [Fact]
+        public void DraggingTheTitleShowsTheGraphImageAndReordersComponents()
+        {
+            ExamComponent a = Create(), b = Create();
+            m_Container.AddExamComponents(new ExamComponent[] { a, b });
+            Application.DoEvents();
+            DataGraphT graph = a.Navigator.DataGraph;
+            Rectangle title = graph.Title.Rectangle;
+            Action<string, int> mouse = (name, y) => typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(graph.GraphPanel, new object[] { new MouseEventArgs(MouseButtons.Left, 1, title.X + title.Width / 2, y, 0) });
+
+            mouse("OnMouseDown", title.Y + title.Height / 2);
+            Form drag = (Form)typeof(DataGraphT).GetField("m_DragControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(graph);
+            // The image carries the graph's white data region, not only the control's background.
+            Assert.True(CountPixels((Bitmap)drag.BackgroundImage, Color.White) > 0);
+            mouse("OnMouseMove", 2 * m_Form.Height);
+            mouse("OnMouseUp", 2 * m_Form.Height);
+
+            Assert.Equal(new ExamComponent[] { b, a }, m_Container.Items.ToArray());
+        }
+
+        [Fact]
         public void NavigatorStepsPagesAndGoesHomeAndEnd()
         {
             ExamComponent exam = Open();
