@@ -23,6 +23,7 @@ namespace FenreLin.Tests
 
         readonly Form m_Form = new Form();
         readonly ExamContainer m_Container = new ExamContainer();
+        readonly string m_Dir = Path.Combine(Path.GetTempPath(), "fenrelin-" + Guid.NewGuid().ToString("N"));
 
         public ReviewTests()
         {
@@ -38,6 +39,7 @@ namespace FenreLin.Tests
             foreach (ExamComponent exam in m_Container.Items)
                 exam.Close();
             m_Form.Dispose();
+            if (Directory.Exists(m_Dir)) Directory.Delete(m_Dir, true);
         }
 
         ExamComponent Create()
@@ -135,6 +137,37 @@ namespace FenreLin.Tests
             b.RemoveFromContainer();
             Assert.Equal(new ExamComponent[] { a }, m_Container.Items.ToArray());
             Assert.Same(a, m_Container.ActiveExamComponent);
+        }
+
+        [Fact]
+        public void RecordingsOfDifferentDatesOpenLinkedAndStayAtTheirNearestEnd()
+        {
+            // the sample recorded again on a later day
+            string other = Path.Combine(Directory.CreateDirectory(m_Dir).FullName, "other.info");
+            foreach (string ext in new[] { ".info", ".events" })
+                File.WriteAllText(Path.ChangeExtension(other, ext),
+                    File.ReadAllText(Path.ChangeExtension(Sample, ext)).Replace("2021-03-15", "2022-02-01"));
+            File.Copy(Path.ChangeExtension(Sample, ".data"), Path.ChangeExtension(other, ".data"));
+            DateTime later = new DateTime(2022, 2, 1, 9, 30, 0);
+
+            ExamComponent a = Create(), b = ExamComponent.CreateFromFile(other);
+            m_Container.AddExamComponents(new ExamComponent[] { a, b });
+            // b goes home; a, asked for b's start, stays at its own end
+            Assert.Equal(Start.AddSeconds(10), TimeLine(a));
+            Assert.Equal(later, TimeLine(b));
+            foreach (ExamComponent exam in new[] { a, b })
+            {
+                exam.Navigator.DataGraph.SetZoom(1024);
+                exam.Navigator.DataGraph.RefreshDataGraph();
+                Assert.True(CountPixels(exam.Navigator.DataGraph.Bitmap, Color.Red) > 0);
+            }
+
+            b.Navigator.End();
+            Assert.Equal(later.AddSeconds(10), TimeLine(b));
+            Assert.Equal(Start.AddSeconds(10), TimeLine(a));
+            a.Navigator.Home();
+            Assert.Equal(Start, TimeLine(a));
+            Assert.Equal(later, TimeLine(b));
         }
 
         [Fact]
@@ -299,6 +332,18 @@ namespace FenreLin.Tests
             Assert.NotEqual(grid, graph.GridVert);
             Item(menu, "Toolbar").PerformClick();
             Assert.False(graph.Toolbar.Visible);
+
+            // A right click opens the menu at the mouse: relative to the plot control that has it.
+            // The menu's Popup throws to end its modal loop before the menu shows.
+            ContextMenu title = (ContextMenu)typeof(DataGraphT).GetField("contextMenuTitle", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(graph);
+            foreach (var pair in new[] { Tuple.Create(title, graph.Title.Rectangle), Tuple.Create(menu, graph.DataRegion.Rectangle) })
+            {
+                pair.Item1.Popup += delegate { throw new OperationCanceledException(); };
+                Point at = new Point(pair.Item2.X + pair.Item2.Width / 2, pair.Item2.Y + pair.Item2.Height / 2);
+                Assert.Throws<TargetInvocationException>(() => typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(graph.GraphPanel, new object[] { new MouseEventArgs(MouseButtons.Right, 1, at.X, at.Y, 0) }));
+                Assert.Same(graph.GraphPanel, pair.Item1.SourceControl);
+            }
         }
 
         [Fact]

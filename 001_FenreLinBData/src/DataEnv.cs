@@ -255,9 +255,11 @@ namespace FenreLin.BData
 
 			 m_Reader.Buffer.DataBufferView.MoveCenter();
 
-			 bool ended = false;
 			 long timeLineExamScanCurrent = m_Reader.Buffer.TimeLineExamScan;
 			 long timeLineExamScanToGo = m_Reader.Clock.DateTimeToScan(dateTime);
+			 // A time outside the recording goes to its nearest end; one past the end has ended.
+			 bool ended = timeLineExamScanToGo > m_Reader.SizeInScans();
+			 timeLineExamScanToGo = Math.Max(0, Math.Min(m_Reader.SizeInScans(), timeLineExamScanToGo));
 
 			 if (timeLineExamScanToGo > timeLineExamScanCurrent)	//moving right
 			 {
@@ -275,11 +277,11 @@ namespace FenreLin.BData
 
 				 }
 
-				 ended = ReadAndDraw(sizeInScans);
+				 ended |= ReadAndDraw(sizeInScans);
 			 }
 			 else if (timeLineExamScanToGo < timeLineExamScanCurrent)	//moving left
 			 {
-				 long timeLineExamScanToGoBuff = m_Reader.Clock.DateTimeToScan(dateTime);
+				 long timeLineExamScanToGoBuff = timeLineExamScanToGo;
 
 				 long sizeInScans = (timeLineExamScanToGoBuff - m_Reader.Buffer.TimeLineScan);
 

@@ -1205,7 +1205,7 @@ namespace FenreLin.BData
                     Rectangle titleRect = Title.Rectangle;
                     if (titleRect.Contains(m_MouseDownPoint))
                     {
-                        contextMenuTitle.Show(this, m_MouseDownPoint);
+                        contextMenuTitle.Show((Control)sender, m_MouseDownPoint);
                         return;
                     }
                 }
@@ -1215,7 +1215,7 @@ namespace FenreLin.BData
                     Rectangle dataRegionRect = this.DataRegion.Rectangle;
                     if (dataRegionRect.Contains(m_MouseDownPoint))
                     {
-                        contextMenuDataRegion.Show(this, m_MouseDownPoint);
+                        contextMenuDataRegion.Show((Control)sender, m_MouseDownPoint);
                         return;
                     }
                 }
