@@ -79,11 +79,11 @@ namespace FenreLin.Tests
         }
 
         // Three channels at 250 Hz, 10 epochs a second (25 scans an epoch).
-        static string TechXml(short[] chChecked, string name0 = "Fz")
+        static string TechXml(short[] chChecked, string name0 = "Fz", int rate = 250, int nchan = 3)
         {
-            ExamTechInfo info = new ExamTechInfo { BeginDateTime = Begin, sampleRate = 250, epochsPerSecond = 10,
-                examSizeScan = 2000, Nchan = 3, chChecked = chChecked };
-            info.channels = new[] { name0, "Cz", "Oz" }.Select(n => new Channel { name = n, sampleRate = 250, uvPerBit = 1 }).ToArray();
+            ExamTechInfo info = new ExamTechInfo { BeginDateTime = Begin, sampleRate = rate, epochsPerSecond = 10,
+                examSizeScan = 2000, Nchan = (short)nchan, chChecked = chChecked };
+            info.channels = new[] { name0, "Cz", "Oz" }.Take(nchan).Select(n => new Channel { name = n, sampleRate = rate, uvPerBit = 1 }).ToArray();
             return Xml(info);
         }
 
@@ -290,6 +290,64 @@ namespace FenreLin.Tests
             Assert.Equal(DataProcessingState.Paused, spy.ProcessingState);
             a.ResetAnalyzer();
             Assert.Equal(DataProcessingState.Reset, spy.ProcessingState);
+        }
+
+        // Buffer mode: the clock stays at the exam's begin, and a reset starts it over and
+        // rebuilds the channels of the current exam.
+        [Fact]
+        public void BufferFollowsTheExamThroughRunsResetsAndChanges()
+        {
+            TestHost host = new TestHost();
+            PlugIn a = NewAnalyzer(host, new short[] { 0, 1 });
+            a.StartAnalyzer();
+            // a first block at 2 s
+            a.FeedData(75, Scans(500, 25), 500, 2.0);
+            a.FeedOneEvent(EventXml(600, 2.4, "Tech_Comment", "x"));
+            Assert.Equal(Begin.AddSeconds(2.4), a.EegEvents.Events[0].DateTime);
+
+            a.FeedEvents(Xml(new[] { new EegEvent { scan = 750, time = 4.0, type = "Time_Gap", text = "", source = "" } }));
+            Assert.Single(a.EegBuffer.Clock.TimeBreaks);
+            a.HomeClick();
+            Assert.Empty(a.EegBuffer.Clock.TimeBreaks);
+            Assert.Equal(0, a.EegBuffer.Clock.CurrentScan);
+
+            // as many checked channels as before, other ones
+            a.StartAnalyzer();
+            Assert.Equal(1, a.SetExamTechInfo(TechXml(new short[] { 1, 2 })));
+            Assert.Equal(new[] { false, true, true }, a.EegBuffer.DataChannels.Select(c => c.ChannelInfo.Selected));
+
+            // another montage: 2 channels at 100 Hz
+            Assert.Equal(1, a.SetExamTechInfo(TechXml(new short[] { 0, 1 }, rate: 100, nchan: 2)));
+            Assert.Equal(new[] { "Fz", "Cz" }, a.EegBuffer.DataChannels.Select(c => c.ChannelInfo.Name));
+            Assert.Equal(1000, a.EegBuffer.SizeInScans);
+            a.FeedData(20, new float[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20 }, 0, 0.0);
+            Assert.Equal(20f, a.EegBuffer.DataChannels[1].GetData(999));
+        }
+
+        // Tree mode: the exam info is stored while the tree is reset, Home works before the first
+        // start, a start after a break adds it, and Run after a pause resumes with the same clock.
+        [Fact]
+        public void TreeModeStoresTheExamAddsAStartBreakAndResumes()
+        {
+            TestHost host = new TestHost { Scan = 2000, TimeMsec = 11000, TechXml = TechXml(new short[] { 0, 2 }) };
+            PlugIn a = new PlugIn { IRunAnalyzerEvents = host };
+            a.RunToolbar = new RunToolbar { Analyzer = a };
+            host.Analyzer = a;
+            SpyNode spy = new SpyNode();
+            a.UseTree(spy);
+            Assert.Equal(1, a.SetExamTechInfo(host.TechXml));
+            Assert.Equal(25u, a.ScansInEpoch);
+            a.HomeClick();
+            Assert.Equal("goto 0", host.Log.Last());
+
+            // the host is at 11 s, the clock at scan 2000 at 8 s: a 3 s break
+            a.StartAnalyzer();
+            DataClock clock = a.IDataSource.Clock;
+            Assert.Equal(3.0, Assert.Single(clock.TimeBreaks).GapSeconds, 6);
+            a.StopAnalyzer();
+            a.StartAnalyzer();
+            Assert.Equal(DataProcessingState.Running, spy.ProcessingState);
+            Assert.Same(clock, a.IDataSource.Clock);
         }
 
         // Job 7

@@ -113,8 +113,8 @@ namespace FenreLin.BData
 
 		public bool IsItTimeBreak(long scan, double examTimeSecWithBreaks)
 		{
-			// Tolerance for a break: with a 250 Hz rate it is 4.
-			double sec					= 1000.0 / this.MasterSampleRate;
+			// Tolerance for a break: one scan, 0.004 s at 250 Hz.
+			double sec					= 1.0 / this.MasterSampleRate;
 			double scanSec				= this.GetElapsedSecondsWithBreaks(scan);
 			return (examTimeSecWithBreaks - scanSec > sec);
 		}

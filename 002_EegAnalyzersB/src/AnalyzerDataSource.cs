@@ -5,14 +5,14 @@ using FenreLin.BData;
 namespace EegAnalyzersB
 {
 	/// <summary>
-	/// The analyzer's data source for its processing tree: the exam channels, the clock set up
-	/// when processing starts, the events and the scans per draw epoch.
+	/// The analyzer's data source for its processing tree: the exam channels, the clock (a new
+	/// one set up when processing starts), the events and the scans per draw epoch.
 	/// </summary>
 	[ComVisible(false)]
 	public class AnalyzerDataSource : IDataSource
 	{
 		private EegAnalyzer m_analyzer;
-		private DataClock m_clock;
+		private DataClock m_clock = new DataClock();
 		private DataEvents m_events = new DataEvents();
 
 		public AnalyzerDataSource(EegAnalyzer analyzer)

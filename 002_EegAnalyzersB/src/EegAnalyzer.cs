@@ -916,6 +916,13 @@ namespace EegAnalyzersB
 			{
 				return;
 			}
+			// a paused tree resumes with the clock it has
+			INode root = m_rootExamComponent.Analyzer.Filter;
+			if (root.ProcessingState == DataProcessingState.Paused)
+			{
+				root.ResumeProcessing(m_dataSource.Clock.GetDateTime(m_currentScan));
+				return;
+			}
 			// get current exam scan, current elapsed time, and setup datasource clock
 			DateTime currentDateTime = SetupDataSourceClock(out m_currentScan, out m_currentTimeSec);
 			m_startScan = m_currentScan;
@@ -1118,8 +1125,9 @@ namespace EegAnalyzersB
 										uint examScanNumber, double timeSec)
 		{
 			// m_startTime equals DateTime.MinValue only before the first block after construction
-			// or ResetAnalyzer, so the clock start is re-anchored once per run to the exam time of
-			// the first fed sample.
+			// or ResetAnalyzer, so the tree's clock start is re-anchored once per run to the exam
+			// time of the first fed sample. The EEG buffer's clock counts exam scans, so it stays
+			// at the exam's begin.
 			if (m_startTime == DateTime.MinValue)
 			{
 				// m_startTime is an exam-based time here, while GetSpeed subtracts it from
@@ -1130,10 +1138,6 @@ namespace EegAnalyzersB
 				if (UseProcessingTreeModel)
 				{
 					m_iNode.Clock.StartDateTime = m_startTime;
-				}
-				else if (UseEegBuffer)
-				{
-					m_eegBuffer.Clock.StartDateTime = m_startTime;
 				}
 			}
 
@@ -1481,9 +1485,9 @@ namespace EegAnalyzersB
 
 			if (UseProcessingTreeModel)
 			{
-				// While the tree is stopped, the new settings are only stored; the epoch size is
+				// While the tree is reset, the new settings are only stored; the epoch size is
 				// computed once, when it is still zero.
-				if (m_iNode.ProcessingState != DataProcessingState.Stoped)
+				if (m_iNode.ProcessingState != DataProcessingState.Reset)
 				{
 					// initialize with running state
 					RunAnalyzerState runState = this.RunAnalyzerState;
@@ -1778,20 +1782,11 @@ namespace EegAnalyzersB
 			{
 				// reset EEG buffer
 				EegEvents.Reset();
-				// reset EEG buffers - if everything is checked do not clear channels
-				long numChecked = m_eegBuffer.DataChannels.GetAllSelected().Count;
-				// If the buffer's selected count already matches the checked set, the data is
-				// cleared but the channels are kept; otherwise the channels are rebuilt so
-				// Selected reflects the current checks.
-				if ( (numChecked == m_examTechInfo.chChecked.Length) )
-				{
-					m_eegBuffer.Reset();
-				}
-				else
-				{
-					m_eegBuffer.Clear();
-					CreateDataChannels();
-				}
+				// the clock starts over at the exam's begin with the exam's rate, and the channels
+				// are rebuilt, so that the size and each Selected follow the current exam
+				m_eegBuffer.Clock = new DataClock(m_examTechInfo.BeginDateTime, m_examTechInfo.sampleRate);
+				m_eegBuffer.Clear();
+				CreateDataChannels();
 			}
 			// else we have EEG only from eegFiltAnalyzer, or eegAnalyzer and
 			// there nothing to reset; we just reset variables and clear the rectangles
