@@ -334,7 +334,7 @@ namespace FenreLin.Tests
             Assert.False(graph.Toolbar.Visible);
 
             // A right click opens the menu at the mouse: relative to the plot control that has it.
-            // The menu's Popup throws to end its modal loop before the menu shows.
+            // The menu's Popup throws, so that Show returns before its modal loop.
             ContextMenu title = (ContextMenu)typeof(DataGraphT).GetField("contextMenuTitle", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(graph);
             foreach (var pair in new[] { Tuple.Create(title, graph.Title.Rectangle), Tuple.Create(menu, graph.DataRegion.Rectangle) })
             {
