@@ -2,7 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using System.Threading.Tasks;
 using FenreLin.BData;
 using Xunit;
@@ -87,7 +89,13 @@ namespace FenreLin.Tests
         [Fact]
         public void RecordingWithAPauseReadsBackWithItsDataEventsAndTimeBreak()
         {
-            string dataPath = Record(true);
+            // recorded where the decimal point is a comma and the time separator a dot, read here
+            CultureInfo culture = (CultureInfo)CultureInfo.GetCultureInfo("de-DE").Clone(), here = Thread.CurrentThread.CurrentCulture;
+            culture.DateTimeFormat.TimeSeparator = ".";
+            Thread.CurrentThread.CurrentCulture = culture;
+            string dataPath;
+            try { dataPath = Record(true); }
+            finally { Thread.CurrentThread.CurrentCulture = here; }
             Assert.True(File.Exists(Path.Combine(m_Dir, "exam.info")));
             Assert.True(File.Exists(Path.Combine(m_Dir, "exam.events")));
 
@@ -120,6 +128,13 @@ namespace FenreLin.Tests
             Assert.True(reader.ReadToBuffer(250));
             Assert.Equal(6000f + 1, reader.Buffer.DataChannels[1].GetData(0));
             Assert.Equal(10000f + 1, reader.Buffer.DataChannels[1].GetData(150));
+
+            // a blank line after the last scan ends the data like the end of the file
+            File.AppendAllText(dataPath, Environment.NewLine);
+            Assert.True(reader.Goto(900));
+            Assert.True(reader.ReadToBuffer(250));
+            Assert.Equal(12490f, reader.Buffer.DataChannels[0].GetData(99));
+            Assert.Equal(0f, reader.Buffer.DataChannels[0].GetData(100));
             reader.Close();
 
             // the way ExamComponentCreator finds the data file beside the .info
@@ -202,6 +217,29 @@ namespace FenreLin.Tests
             Assert.Equal(10000f, copyReader.Buffer.DataChannels[0].GetData(0));
             copyReader.Close();
         }
+
+        [Fact]
+        public void PumpThreadRunsAgainAfterItsKillAndANodeWithoutASourceResets()
+        {
+            RampSource source = new RampSource();
+            DataPump below = new DataPump("below");   // added with no data source of its own
+            source.AddNode(below);
+            source.StartProcessing(T0);
+            for (int run = 0; run < 2; run++)
+            {
+                long scan = below.Clock.CurrentScan;
+                Assert.True(source.StartThread());
+                for (int i = 0; i < 500 && below.Clock.CurrentScan == scan; i++)
+                    Thread.Sleep(10);
+                source.KillThread();
+                Assert.True(below.Clock.CurrentScan > scan);
+            }
+
+            source.ResetProcessing(T0);
+            Assert.Equal(DataProcessingState.Reset, below.ProcessingState);
+            source.StartProcessing(T0);
+            Assert.Equal(DataProcessingState.Running, below.ProcessingState);
+        }
     }
 
     public class DataBufferTests
@@ -235,6 +273,12 @@ namespace FenreLin.Tests
             buffer.AddData(new int[] { 0, 100, 1, 101, 2, 102, 3, 103 }, 4);
             Assert.Equal(2, buffer.DataChannels[1].Size);
             Assert.Equal(new object[] { 100, 102 }, new[] { buffer.DataChannels[1].GetData(0), buffer.DataChannels[1].GetData(1) });
+
+            // saved, each master scan gives the slow channel's sample at that time
+            MemoryStream stream = new MemoryStream();
+            buffer.SaveToAsciiFile(stream);
+            string[] lines = System.Text.Encoding.UTF8.GetString(stream.ToArray()).Trim().Split('\n');
+            Assert.Equal(new[] { "slow", "100", "100", "102", "102" }, Array.ConvertAll(lines, l => l.TrimEnd('\r').Split('\t')[2]));
         }
 
         [Fact]
@@ -272,6 +316,11 @@ namespace FenreLin.Tests
             buffer.Reset();
             Assert.False(buffer.Overrun);
             Assert.Equal(0.0, buffer.DataChannels[0].GetData(0));
+
+            DataBufferT shorts = new DataBufferT(1.0, 4, 1, typeof(short));
+            shorts.AddData(new object[] { (short)7 }, 1);
+            shorts.Reset();
+            Assert.Equal((short)0, shorts.DataChannels[0].GetData(3));
         }
 
         [Fact]

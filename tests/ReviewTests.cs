@@ -1,9 +1,11 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using FenreLin.BData;
 using Xunit;
@@ -119,6 +121,18 @@ namespace FenreLin.Tests
             // Setting the graph up again with drawing asked for draws it at once on its new bitmap.
             exam.SetupDataGraphs(ExamComponent.ExamComponentCreator.GetItem("FenreLin_Generic").GraphSettingsDefault, true);
             Assert.True(CountPixels(graph.Bitmap, Color.White) > 0);
+
+            // A host's label handler that gives no label keeps the rows where they are drawn.
+            LabelsCombine labels = graph.LabelsControl.LabelsCombine;
+            int y = 0;
+            while (labels.ChannelIndex(new Point(5, y)) != 1) y++;
+            graph.OnDrawChannelLabel += (time, ch) => ch == 0 ? null : graph.Channels[ch].Channel.ChannelInfo.Name;
+            Assert.Equal(1, labels.ChannelIndex(new Point(5, y + 2)));
+
+            // no colour schema
+            graph.ColorSchema = null;
+            graph.DataBufferView = graph.DataBufferView;
+            Assert.Equal(3, graph.Channels.Count);
         }
 
         [Fact]
@@ -181,8 +195,13 @@ namespace FenreLin.Tests
             Action<string, int> mouse = (name, y) => typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(graph.GraphPanel, new object[] { new MouseEventArgs(MouseButtons.Left, 1, title.X + title.Width / 2, y, 0) });
 
+            // a click on the title that does not move starts no drag
+            DragControl drag = (DragControl)typeof(DataGraphT).GetField("m_DragControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(graph);
             mouse("OnMouseDown", title.Y + title.Height / 2);
-            Form drag = (Form)typeof(DataGraphT).GetField("m_DragControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(graph);
+            mouse("OnMouseUp", title.Y + title.Height / 2);
+            Assert.False(drag.Dragging);
+
+            mouse("OnMouseDown", title.Y + title.Height / 2);
             // The image carries the graph's white data region, not only the control's background.
             Assert.True(CountPixels((Bitmap)drag.BackgroundImage, Color.White) > 0);
             mouse("OnMouseMove", 2 * m_Form.Height);
@@ -222,8 +241,15 @@ namespace FenreLin.Tests
             navigator.DataGraph.SetZoom(256);
             FieldInfo thread = typeof(Navigator).GetField("m_Thread", BindingFlags.NonPublic | BindingFlags.Instance);
 
+            // each step moves the toolbar on this (the UI) thread; a second Play goes on with the same thread
+            bool otherThread = false;
+            navigator.NavToolbar.PositionTrackBar.ValueChanged += delegate { otherThread |= navigator.DataGraph.InvokeRequired; };
             navigator.Play();
+            Thread first = (Thread)thread.GetValue(navigator);
+            navigator.Play();
+            Assert.Same(first, thread.GetValue(navigator));
             WaitFor(() => navigator.PlayingState != DataProcessingState.Running);
+            Assert.False(otherThread);
             Assert.Equal(navigator.Reader.SizeInScans(), navigator.Reader.Buffer.TimeLineExamScan);
             WaitFor(() => !((Thread)thread.GetValue(navigator)).IsAlive);
 
@@ -269,9 +295,10 @@ namespace FenreLin.Tests
             Assert.True(exam.GraphsContainer.Panel2Collapsed);
             Assert.Equal(Analyzer.AState.reset, exam.Analyzer.State);
 
-            exam.Close();
             FieldInfo thread = typeof(DataPump).GetField("m_Thread", BindingFlags.NonPublic | BindingFlags.Instance);
-            Assert.False(((Thread)thread.GetValue(exam.Analyzer.AnalReaderPump)).IsAlive);
+            Thread pumpThread = (Thread)thread.GetValue(exam.Analyzer.AnalReaderPump);
+            exam.Close();
+            Assert.False(pumpThread.IsAlive);
         }
 
         [Fact]
@@ -290,6 +317,13 @@ namespace FenreLin.Tests
 
             calculators.ListView.Items[1].Selected = true;
             Assert.Equal(calculators.ListView.Items[1].Text, calculators.DataGraph.Title.Text);
+
+            // the value tool tip needs the mouse near a sample, not only the trace under it
+            DataRegion region = (DataRegion)typeof(DataGraph).GetField("m_DataRegion", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(calculators.DataGraph);
+            DataGraphChannel channel = calculators.DataGraph.Channels[0];
+            Point sample = region.BufferScanToPixel(1, channel);
+            Assert.True(region.CloseToChannelPoint(sample, channel, 4, 4));
+            Assert.False(region.CloseToChannelPoint(new Point(sample.X, sample.Y + 50), channel, 4, 4));
         }
 
         [Fact]
@@ -324,6 +358,22 @@ namespace FenreLin.Tests
             Assert.Equal(2.5, graph.DataBufferView.Zoom, 3);
             Item(menu, "Zoom default").PerformClick();
             Assert.Equal(1.0, graph.DataBufferView.Zoom, 3);
+
+            // with every channel disabled there is no data to fit the combined scale to
+            foreach (DataGraphChannel channel in graph.Channels)
+                channel.ChannelInfo.Enabled = false;
+            double max = graph.CombineScale.MaxValue, min = graph.CombineScale.MinValue;
+            Item(menu, "Adjust Y Max ").PerformClick();
+            Item(menu, "Adjust Y Min").PerformClick();
+            Assert.Equal(new[] { min, max }, new[] { graph.CombineScale.MinValue, graph.CombineScale.MaxValue });
+            foreach (DataGraphChannel channel in graph.Channels)
+                channel.ChannelInfo.Enabled = true;
+
+            // a flat signal (min equal to max) on an axis with no tick step yet draws no ticks
+            StandardAxisY axis = graph.AxisYCombine;
+            graph.CombineScale.MinValue = graph.CombineScale.MaxValue = 0;
+            typeof(Axis).GetField("m_BigTickStep", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(axis, 0.0);
+            Assert.True(Task.Run(() => axis.DrawAxis(graph.DataRegion.Rectangle)).Wait(5000));
 
             Item(menu, "Combined traces").PerformClick();
             Assert.Equal(GraphViewMode.SeparateChannels, graph.ViewMode);
@@ -363,6 +413,28 @@ namespace FenreLin.Tests
             m_Form.Size = new Size(500, 400);
             layout.ApplyToForm(m_Form);
             Assert.Equal(size, m_Form.Size);
+
+            // a size name keeps the style, and the sizes read the same where the decimal point is a comma
+            CultureInfo here = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
+            Font font;
+            try { font = new FontModifier().ChangeFontSize(new Font(FontFamily.GenericSansSerif, 9, FontStyle.Bold), "Small"); }
+            finally { Thread.CurrentThread.CurrentCulture = here; }
+            Assert.Equal(8.25f, font.Size);
+            Assert.True(font.Bold);
+
+            // the font dialog made without a graph cancels
+            using (FontDlg dialog = new FontDlg())
+            {
+                dialog.Show();
+                ((Button)dialog.CancelButton).PerformClick();
+            }
+
+            // the components container placed on a plain panel takes controls
+            MultiSplitContainer container = new MultiSplitContainer();
+            new Panel().Controls.Add(container);
+            container.AddControl(new Label());
+            Assert.Single(container.PanelsList);
         }
 
         [Fact]

@@ -400,13 +400,14 @@ namespace FenreLin.BData
 			}
 			sw.WriteLine(s);
 			// One row per master-rate scan; the first column is StartValue plus
-			// i/MasterSampleRate, e.g. scan 500 at 250 Hz with start 0 is 2.
+			// i/MasterSampleRate, e.g. scan 500 at 250 Hz with start 0 is 2. A slower channel
+			// gives the sample it holds at that time.
 			for (long i = 0; i < SizeInScans; i++)
 			{
 				s = (m_StartValue + i / MasterSampleRate).ToString();
 				foreach (DataChannel dch in DataChannels)
 				{
-					s += "\t" + dch.GetData(i).ToString();
+					s += "\t" + dch.GetData((long)(i * dch.ChannelInfo.SampleRate / MasterSampleRate)).ToString();
 				}
 				sw.WriteLine(s);
 			}

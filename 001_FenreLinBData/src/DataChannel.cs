@@ -84,8 +84,10 @@ namespace FenreLin.BData
             m_AcqPointerNwinds = 0;
             m_ReviewPointerNwinds = 0;
 
+            // Zero in the element type: SetValue does not narrow a boxed int to short, byte or decimal.
+            object zero = Convert.ChangeType(0, m_ChannelInfo.ElementType);
             for (int i = 0; i < Size; i++)
-                m_DataArray.SetValue(0, i);
+                m_DataArray.SetValue(zero, i);
 
             m_noData = true;
             m_Overrun = false;

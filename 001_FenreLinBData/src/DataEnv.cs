@@ -360,6 +360,9 @@ namespace FenreLin.BData
 		 private bool StartPlay()
 		 {
 			 m_PlayingState = DataProcessingState.Running;
+			 // A play thread that is still running goes on; a second one would step twice as fast.
+			 if (m_Thread != null && m_Thread.IsAlive)
+				 return true;
 			 m_Thread = new Thread(new ThreadStart(ThreadProc));
 			 m_Thread.Start();
 
@@ -383,14 +386,15 @@ namespace FenreLin.BData
 		 }
 
 		 /// <summary>
-		 /// Runs on a worker thread and calls PageRight, which draws and moves the toolbar, from
-		 /// there; the loop ends when the state leaves Running.
+		 /// Runs on a worker thread that paces the play: each step (PageRight, which reads, draws
+		 /// and moves the toolbar) runs on the graph's UI thread, one at a time with navigation.
+		 /// The loop ends when the state leaves Running.
 		 /// </summary>
 		 private void ThreadProc()
 		 {
 			 do
 			 {
-				 PlayOneTime();
+				 m_DataGraph.Invoke(new MethodInvoker(PlayOneTime));
 				 System.Threading.Thread.Sleep(m_PlayDelayMilliseconds);
 
 			 } while (m_PlayingState == DataProcessingState.Running);

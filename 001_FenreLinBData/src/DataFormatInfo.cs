@@ -98,13 +98,13 @@ namespace FenreLin.BData
 		{
 			get
 			{
-				return m_StartDateTime.ToString("yyyy-MM-ddTHH:mm:ss.fffffff");
+				return m_StartDateTime.ToString("yyyy-MM-ddTHH:mm:ss.fffffff", System.Globalization.CultureInfo.InvariantCulture);
 			}
 			set
 			{
-				// Parsed with the current culture; the string written by the getter is ISO-like,
-				// so it round-trips.
-				m_StartDateTime = DateTime.Parse(value);
+				// Written and parsed with the invariant culture, so it round-trips between machines
+				// whatever their calendar and time separator.
+				m_StartDateTime = DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 

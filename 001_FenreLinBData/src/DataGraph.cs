@@ -892,7 +892,9 @@ namespace FenreLin.BData
 			// Apply color schema			
 			ApplyColorSchema();
 
-			// Recreate image sizes according to new window sizes
+			// Recreate image sizes according to new window sizes; the old ones are released first
+			if(m_Graphics != null) m_Graphics.Dispose();
+			if(m_bitmap != null) m_bitmap.Dispose();
 			m_bitmap = new Bitmap(PanelGraph.Size.Width, PanelGraph.Size.Height);
 			m_Graphics = Graphics.FromImage(m_bitmap);
 			// VisibleClipBounds of a fresh bitmap Graphics covers the whole bitmap, so every
@@ -1066,7 +1068,8 @@ namespace FenreLin.BData
 				return;
 			m_DataGraphChannels.Clear();
 			foreach(DataChannel channel in m_DataBufferView.Channels) {
-				Color color = m_ColorSchema.NextColor();
+				// Without a schema the channels are drawn in the default schema's black.
+				Color color = m_ColorSchema != null ? m_ColorSchema.NextColor() : Color.Black;
 				DataGraphChannelInfo info = new DataGraphChannelInfo(color, new DataGraphChannelScale(-10.0, 10.0));
 				DataGraphChannel dgChannel = new DataGraphChannel(channel, info);
 				m_DataGraphChannels.Add(dgChannel);
@@ -1289,7 +1292,6 @@ namespace FenreLin.BData
 				return;
 			Graphics g = e.Graphics;
 			g.DrawImageUnscaled(m_bitmap, 0, 0);
-			g.Dispose();
 		}
 
 

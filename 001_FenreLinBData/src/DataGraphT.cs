@@ -945,7 +945,8 @@ namespace FenreLin.BData
             m_DataGraphChannels.Clear();
             foreach (DataChannel c in dataBufferView.Channels)
             {
-                Color color = m_ColorSchema.NextColor();
+                // Without a schema the channels are drawn in the default schema's black.
+                Color color = m_ColorSchema != null ? m_ColorSchema.NextColor() : Color.Black;
                 DataGraphChannelInfo info = new DataGraphChannelInfo(
                     color,
                     new DataGraphChannelScale(-10.0, 10.0)
@@ -1171,7 +1172,6 @@ namespace FenreLin.BData
             
             System.Drawing.Graphics g = e.Graphics;
             g.DrawImageUnscaled(bitmap, 0, 0);
-			g.Dispose();
         }
         private void PanelGraph_Click(object sender, System.EventArgs e)
         {
@@ -1366,13 +1366,15 @@ namespace FenreLin.BData
             // linked views when sync is on.
             if (e.Button == MouseButtons.Left)
             {
+                // A press on the title that never moved leaves the image hidden: the drag ends
+                // here too, so a later drag pans.
+                m_DragControl.Dragging = false;
                 if (this.Thresholds != null && Thresholds.Contain(m_MouseDownPoint))
                     Thresholds.MouseUp(m_MouseUpPoint);
                 else
                 if (m_DragControl.Visible)
                 {
                     m_DragControl.Hide();
-                    m_DragControl.Dragging = false;
 
                     Point loc = m_DragControl.Location;
                     if(m_ExamComponent != null)
@@ -1503,7 +1505,8 @@ namespace FenreLin.BData
             if (ViewMode == GraphViewMode.SeparateChannels) return;
 
             double maxVal = GetMaxDataValue();
-            if (Math.Abs(maxVal) <= Double.Epsilon) return;
+            // Double.MinValue: no channel is enabled, so there is no data to fit.
+            if (Math.Abs(maxVal) <= Double.Epsilon || maxVal == Double.MinValue) return;
 
             // Either branch moves the top bound up by 10% of its size, leaving headroom. Example:
             // max 50 gives 55; max -20 gives -18. A zero maximum returns early above, since
@@ -1519,7 +1522,8 @@ namespace FenreLin.BData
             if (ViewMode == GraphViewMode.SeparateChannels) return;
 
             double minVal = GetMinDataValue();
-            if (Math.Abs(minVal) <= Double.Epsilon) return;
+            // Double.MaxValue: no channel is enabled, so there is no data to fit.
+            if (Math.Abs(minVal) <= Double.Epsilon || minVal == Double.MaxValue) return;
 
             // Either branch moves the bottom bound down by 10%. Example: min -20 gives -22; min 20
             // gives 18.

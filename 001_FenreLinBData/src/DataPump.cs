@@ -60,8 +60,8 @@ namespace FenreLin.BData
 
 
 		/// <summary>
-		/// Returns false and starts nothing when no data source is set. Only the first call creates
-		/// the thread; later calls only set the state back to Running.
+		/// Returns false and starts nothing when no data source is set. Only the first call, or the
+		/// first after KillThread, creates the thread; later calls only set the state back to Running.
 		/// </summary>
 		public bool StartThread()
 		{
@@ -110,7 +110,11 @@ namespace FenreLin.BData
 		{
 			RunningState = DataProcessingState.Stopping;
 			if (m_Thread != null)
+			{
 				m_Thread.Join();
+				// The worker has ended, so the next StartThread creates a new one.
+				m_Thread = null;
+			}
 		}
 
 		public override bool ProcessData(Object[] oneDataEpoch, uint numberOfScans)

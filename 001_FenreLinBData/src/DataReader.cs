@@ -331,7 +331,7 @@ namespace FenreLin.BData
                     // The gap in seconds comes from the body. If the body does not parse, the
                     // number after "Sample: " in the text is used; if that is absent too, the gap
                     // stays 0.
-                    gap = Double.Parse(e.body);
+                    gap = Double.Parse(e.body, System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch
                 {
@@ -401,8 +401,9 @@ namespace FenreLin.BData
 		/// <summary>
 		/// Reads text lines of comma-separated values, one scan per line. When a line has extra
 		/// leading fields, the last NumberOfChannels values are taken. Returns the number of scans
-		/// read, fewer at end of file. A malformed number makes Double.Parse throw a
-		/// FormatException, which is not a ReadDataException.
+		/// read, fewer at end of file or at a blank or short line. Numbers are read in the
+		/// invariant culture, as DataWriter writes them. A malformed number makes Double.Parse
+		/// throw a FormatException, which is not a ReadDataException.
 		/// </summary>
 		public long ReadData(Object[] dataArray, long scansToRead)
 		{
@@ -415,9 +416,11 @@ namespace FenreLin.BData
 
                 string[] valuesStr = s.Split(',');
                 int offset = valuesStr.Length - NumberOfChannels;
+                if (offset < 0 || s.Trim().Length == 0)
+                    return i;
                 for (int k = 0; k < NumberOfChannels; k++)
                 {
-                    double value = Double.Parse(valuesStr[k+offset]);
+                    double value = Double.Parse(valuesStr[k+offset], System.Globalization.CultureInfo.InvariantCulture);
                     dataArray[index++] = Convert.ChangeType(value, ChannelInfos[k].ElementType);
                 }
 			}

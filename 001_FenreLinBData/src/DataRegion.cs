@@ -102,7 +102,7 @@ namespace FenreLin.BData
             double scanInterp = PixelToBufferScanInterpolated(pixel.X);
             Point pointInChannelFromScanInterp = BufferScanInterpolatedToPixel(scanInterp, mouseChannel);
 		    if (Math.Abs(pointInChannelFromScanInterp.X - pointInChannelFromScan.X) <= epsX &&
-                Math.Abs(pointInChannelFromScanInterp.Y - pointInChannelFromScan.Y) <= epsY)
+                Math.Abs(pixel.Y - pointInChannelFromScan.Y) <= epsY)
             {
                 return true;
             }

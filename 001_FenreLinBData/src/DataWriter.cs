@@ -220,11 +220,11 @@ namespace FenreLin.BData
 
 					if (includeTimeWithEachScan == DataFormatInfo.IncludeTimeWithEachScanMode.DateTime)
 					{
-						text += Clock.GetDateTime(scanNumber).ToString(s_dataDateTimeFormatString);
+						text += Clock.GetDateTime(scanNumber).ToString(s_dataDateTimeFormatString, System.Globalization.CultureInfo.InvariantCulture);
 					}
 					else if (includeTimeWithEachScan == DataFormatInfo.IncludeTimeWithEachScanMode.ElapsedSeconds)
 					{
-						text += Clock.GetElapsedSecondsWithBreaks(scanNumber).ToString(s_elapsedSecondsFormatString);
+						text += Clock.GetElapsedSecondsWithBreaks(scanNumber).ToString(s_elapsedSecondsFormatString, System.Globalization.CultureInfo.InvariantCulture);
 					}
 
 					text += ",";
@@ -238,7 +238,7 @@ namespace FenreLin.BData
 					}
 
 					dblValue = Convert.ToDouble(data[dataIndex]);
-					text += dblValue.ToString(s_dataFormaString);
+					text += dblValue.ToString(s_dataFormaString, System.Globalization.CultureInfo.InvariantCulture);
 
 					dataIndex++;
 				}

@@ -230,7 +230,10 @@ namespace FenreLin.BData
 		private bool StartPlay()
 		{						
 			m_PlayingState = DataProcessingState.Running;			
-			// Playback runs on its own thread, and each step reads and draws from there.
+			// Playback is paced by its own thread, and each step reads and draws on the toolbar's
+			// UI thread. A play thread that is still running goes on.
+			if(m_Thread != null && m_Thread.IsAlive)
+				return true;
 			m_Thread = new System.Threading.Thread(new System.Threading.ThreadStart(ThreadProc));
 			m_Thread.Start();
 			return true;
@@ -256,10 +259,11 @@ namespace FenreLin.BData
 		private void ThreadProc()
 		{						
 			// The do-while always plays at least one step. Pause and Stop only change the state,
-			// so the thread finishes after its current step.
+			// so the thread finishes after its current step; the step runs on the UI thread, so
+			// navigation never reads beside it.
 			do
 			{
-				PlayOneTime();
+				m_NavToolbar.Invoke(new MethodInvoker(PlayOneTime));
 				System.Threading.Thread.Sleep(10);
 			}
 			while(m_PlayingState == DataProcessingState.Running);

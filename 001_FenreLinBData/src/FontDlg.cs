@@ -388,7 +388,8 @@ namespace FenreLin.BData
 			}
 			
 			// Save a current settings
-			m_SettingsSaved = DataGraphSettings.CreateFromDataGraph(m_DataGraph);
+			if( m_DataGraph != null )
+				m_SettingsSaved = DataGraphSettings.CreateFromDataGraph(m_DataGraph);
 		}
 
 		private void comboBoxSize_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -444,7 +445,8 @@ namespace FenreLin.BData
 		{
 			// Restores the look saved in FontDlg_Load, undoing every live change made in the
 			// dialog.
-			m_DataGraph.ApplySettings(m_SettingsSaved,true);
+			if( m_DataGraph != null )
+				m_DataGraph.ApplySettings(m_SettingsSaved,true);
 			Close();
 		}
 

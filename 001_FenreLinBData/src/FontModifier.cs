@@ -19,7 +19,7 @@ namespace FenreLin.BData
         /// <summary>
         /// sizeNames alternates names and sizes separated by '|', e.g. "Small|8.25|Medium|12.25".
         /// An odd token count throws IndexOutOfRangeException and a repeated name throws
-        /// ArgumentException. Sizes parse in the current culture.
+        /// ArgumentException. Sizes parse in the invariant culture, with a '.' decimal point.
         /// </summary>
         void construct(string sizeNames)
         {
@@ -29,7 +29,7 @@ namespace FenreLin.BData
             {
                 string sizeName = names[i];
                 string fontSizeString = names[i + 1];
-                float fontSize = Single.Parse(fontSizeString);
+                float fontSize = Single.Parse(fontSizeString, System.Globalization.CultureInfo.InvariantCulture);
                 m_FontSizes.Add(sizeName, fontSize);
             }
         }
@@ -43,7 +43,7 @@ namespace FenreLin.BData
                 return font;
 
             float newSize = m_FontSizes[sizeName];
-            return new Font(font.FontFamily, newSize);
+            return new Font(font.FontFamily, newSize, font.Style, font.Unit);
         }
 
         /// <summary>

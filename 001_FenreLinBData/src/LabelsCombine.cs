@@ -42,7 +42,7 @@ namespace FenreLin.BData
 
 			for(int ch=0; ch<m_DataGraphHelper.Channels.Count; ch++)
 			{
-				string chLabel	= m_DataGraphHelper.ChannelLabelAtTimeLine(ch);
+				string chLabel	= m_DataGraphHelper.ChannelLabelAtTimeLine(ch) ?? m_DataGraphHelper.Channels[ch].Channel.ChannelInfo.Name;
 				float textHeight= m_Graphics.MeasureString(chLabel, TextFont).Height;
 				Rectangle r		= new Rectangle(0, (int)yPos, m_Panel.Width, (int)textHeight);
 				if(r.Contains(p))
@@ -100,8 +100,8 @@ namespace FenreLin.BData
 
 				DrawChannel(ch, labelState, yPos);
 				string label	= m_DataGraphHelper.ChannelLabelAtTimeLine(ch);
-				// A null label falls back to the channel name for height only; DrawChannel still
-				// measures the label itself.
+				// A null label falls back to the channel name, here as in DrawChannel, ChannelIndex,
+				// DrawOneLabel and GetTextHeight, so rows are placed alike.
 				if(label == null)
 					label = m_DataGraphHelper.Channels[ch].Channel.ChannelInfo.Name;
 				float textHeight= m_Graphics.MeasureString(label, TextFont).Height;
@@ -121,7 +121,7 @@ namespace FenreLin.BData
 			// DrawLabels.
 			for(int i=0; i<chIndex; i++)
 			{
-				string chLabel	= this.m_DataGraphHelper.ChannelLabelAtTimeLine(i);
+				string chLabel	= this.m_DataGraphHelper.ChannelLabelAtTimeLine(i) ?? this.m_DataGraphHelper.Channels[i].Channel.ChannelInfo.Name;
 				float textHeight= m_Graphics.MeasureString(chLabel, TextFont).Height;
 				yPos += textHeight;
 			}
@@ -135,7 +135,7 @@ namespace FenreLin.BData
 				return;
 
 			DataGraphChannel	graphChannel	= m_DataGraphHelper.Channels[chIndex];
-			string label						= m_DataGraphHelper.ChannelLabelAtTimeLine(chIndex);
+			string label						= m_DataGraphHelper.ChannelLabelAtTimeLine(chIndex) ?? graphChannel.Channel.ChannelInfo.Name;
 			float textHeight					= m_Graphics.MeasureString(label, TextFont).Height;
 			float labelHeight					= this.OneTextLineHeight;
 			RectangleF rf						= new RectangleF(0.0f, yPos, m_Panel.Width, textHeight);
@@ -191,7 +191,7 @@ namespace FenreLin.BData
 				float textHeight		= 0.0f;
 				for(int ch=0; ch<m_DataGraphHelper.Channels.Count; ch++)
 				{
-					string chLabel		= m_DataGraphHelper.ChannelLabelAtTimeLine(ch);
+					string chLabel		= m_DataGraphHelper.ChannelLabelAtTimeLine(ch) ?? m_DataGraphHelper.Channels[ch].Channel.ChannelInfo.Name;
 					float th			= m_Graphics.MeasureString(chLabel, TextFont).Height;
 					textHeight			+= th;
 				}

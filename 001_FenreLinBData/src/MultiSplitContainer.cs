@@ -58,10 +58,10 @@ namespace FenreLin.BData
 
                 // Set visibility, if neccessary
                 //
-                SplitterPanel parentPanel = (SplitterPanel)Parent;
+                SplitterPanel parentPanel = Parent as SplitterPanel;
                 if (parentPanel != null)
                 {
-                    MultiSplitContainer parentContainer = (MultiSplitContainer)parentPanel.Parent;
+                    MultiSplitContainer parentContainer = parentPanel.Parent as MultiSplitContainer;
                     // The parent shows this container only now that it holds a control, so the
                     // empty tail stays hidden.
                     if (parentContainer != null)

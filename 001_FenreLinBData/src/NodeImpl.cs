@@ -412,10 +412,6 @@ namespace FenreLin.BData
         /// </summary>
         public virtual void ResetProcessing(DateTime dateTime)
         {
-            // if no datasource is assigned, ignore the message
-            if (DataSource == null)
-                return;
-
             m_ProcessingState = DataProcessingState.Reset;
 
             if (m_ResetProcessingHandler != null)

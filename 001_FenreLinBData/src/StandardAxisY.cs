@@ -67,7 +67,8 @@ namespace FenreLin.BData {
             double yScaler = Rectangle.Height / entireAmpRange;
             double smallTickStep = m_BigTickStep/numberOfSmallTicks;
 
-            for (int indMesh=0; ; indMesh++) {
+            // A zero step (min equal to max) has no ticks; walking it would never pass min.
+            for (int indMesh=0; smallTickStep > 0; indMesh++) {
                 double y = T0 - smallTickStep*indMesh;
                 if (y > max) 
                     continue;

@@ -48,9 +48,9 @@ namespace FenreLin.BData
 		public DataEvent CreateEvent()
 		{
 			// Builds an event of type "TimeBreak" at the time that follows the gap. The body holds
-			// the gap in seconds as plain text.
+			// the gap in seconds as plain text, in the invariant culture.
 			DataEvent e = new DataEvent(DateTime, "TimeBreak");
-			e.body = m_GapSeconds.ToString();
+			e.body = m_GapSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture);
 			e.text =
 				"TimeBreak " +
 				e.body + " sec" +

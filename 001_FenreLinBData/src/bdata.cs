@@ -733,13 +733,13 @@ namespace FenreLin.BData
             {
                 // The format keeps seven fractional digits, which is full tick precision, so a
                 // write and read round trip does not lose time resolution.
-                return m_dateTime.ToString(@"yyyy-MM-ddTHH:mm:ss.fffffff");
+                return m_dateTime.ToString(@"yyyy-MM-ddTHH:mm:ss.fffffff", System.Globalization.CultureInfo.InvariantCulture);
             }
             set
             {
-                // DateTime.Parse uses the current culture. The ISO layout written above parses the
-                // same under any culture.
-                m_dateTime = DateTime.Parse(value);
+                // Written and parsed with the invariant culture, so the ISO layout reads the same
+                // under any culture.
+                m_dateTime = DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
             }
         }
 
