@@ -227,11 +227,10 @@ namespace FenreLin.BData
 
 			if (result == DialogResult.OK)
 			{
-				myStream = saveFileDialog.OpenFile();
-
-				calcResult.SaveAs(myStream);
-
-				myStream.Close();
+				using (myStream = saveFileDialog.OpenFile())
+				{
+					calcResult.SaveAs(myStream);
+				}
 			}
 		}
 

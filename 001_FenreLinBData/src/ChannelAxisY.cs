@@ -47,7 +47,8 @@ namespace FenreLin.BData {
 
             int   yCoord = (int)(y+0.5);
             if (ShowGrid)
-                Graphics.DrawLine(new Pen(m_GridColor),dataRect.Left,yCoord,dataRect.Right,yCoord);
+                using (Pen gridPen = new Pen(m_GridColor))
+                    Graphics.DrawLine(gridPen,dataRect.Left,yCoord,dataRect.Right,yCoord);
             Graphics.DrawLine(Pen,m_bigTicksX,yCoord,m_bigTicksX - m_BigTickSize,yCoord);
 
             for (int i=0;i<cnlCount;i++) {
@@ -81,7 +82,8 @@ namespace FenreLin.BData {
                 y          += yStep;
                 yCoord     = (int)(y + 0.5);
                 if (ShowGrid)
-                    Graphics.DrawLine(new Pen(m_GridColor),dataRect.Left,yCoord,dataRect.Right,yCoord);
+                    using (Pen gridPen = new Pen(m_GridColor))
+                        Graphics.DrawLine(gridPen,dataRect.Left,yCoord,dataRect.Right,yCoord);
                 Graphics.DrawLine(Pen,m_bigTicksX,yCoord,m_bigTicksX - m_BigTickSize,yCoord);
                 }
 

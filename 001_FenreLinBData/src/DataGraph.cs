@@ -1160,8 +1160,11 @@ namespace FenreLin.BData
 			if(this.m_DataRegion == null)
 				return;
 			// Erase empty regions
-			m_Graphics.FillRectangle(new SolidBrush(this.PanelGraph.BackColor), m_EmptyRegions[0].Rectangle);
-			m_Graphics.FillRectangle(new SolidBrush(this.PanelGraph.BackColor), m_EmptyRegions[1].Rectangle);
+			using(SolidBrush brush = new SolidBrush(this.PanelGraph.BackColor))
+			{
+				m_Graphics.FillRectangle(brush, m_EmptyRegions[0].Rectangle);
+				m_Graphics.FillRectangle(brush, m_EmptyRegions[1].Rectangle);
+			}
 
 			this.m_GraphTitle.DrawTitle(m_Active);
 			this.m_DataRegion.ClearDataRegion();

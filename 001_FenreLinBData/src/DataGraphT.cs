@@ -675,15 +675,17 @@ namespace FenreLin.BData
         {
             if (dataRegion == null) return;
             
+            SolidBrush emptyBrush = new SolidBrush(paintGraph.BackColor);
             Graphics.FillRectangle(
-                new SolidBrush(paintGraph.BackColor),
+                emptyBrush,
                 emptyRegions[0].Rectangle
             );
             
             Graphics.FillRectangle(
-                new SolidBrush(paintGraph.BackColor),
+                emptyBrush,
                 emptyRegions[1].Rectangle
             );
+            emptyBrush.Dispose();
             
             
             bool isActive = false;

@@ -271,7 +271,7 @@ namespace FenreLin.BData
                     m_UnderTextBitmap = null;
 
                 // The floating label is always drawn in black, whatever the threshold's own brush.
-                g.DrawString(s, threshold.TextFont, new SolidBrush(Color.Black), pt.X, pt.Y);
+                g.DrawString(s, threshold.TextFont, Brushes.Black, pt.X, pt.Y);
             }
             else
             {

@@ -117,8 +117,8 @@ namespace FenreLin.BData
 			if (m_Graphics == null)
 				return;
 
-			// The brush is not disposed here.
-			m_Graphics.FillRectangle(new SolidBrush(m_DataGraph.DataBackColor), Rectangle);
+			using (SolidBrush brush = new SolidBrush(m_DataGraph.DataBackColor))
+				m_Graphics.FillRectangle(brush, Rectangle);
 		}
 
 		/// <summary>
@@ -348,7 +348,8 @@ namespace FenreLin.BData
 
 			//	Draw the polyline in the right color
 			Color clr = channelInfo.Color;
-			graphics.DrawLines(new Pen(clr), ptArray);
+			using (Pen pen = new Pen(clr))
+				graphics.DrawLines(pen, ptArray);
 		}
 
 		private void DrawChannelDataCombine(Graphics graphics, int chIndex)
@@ -379,7 +380,8 @@ namespace FenreLin.BData
 
 			//	Draw the polyline in the right color
 			Color clr = channelInfo.Color;
-			graphics.DrawLines(new Pen(clr), ptArray);		
+			using (Pen pen = new Pen(clr))
+				graphics.DrawLines(pen, ptArray);
 		}
 
 

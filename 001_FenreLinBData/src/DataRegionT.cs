@@ -136,13 +136,16 @@ namespace FenreLin.BData
 					}
 					
 				}
+				if(ev.textColorName != null)
+					textBrush.Dispose();
 			}
 		}
 		public void ClearDataRegion()
 		{
 			if(this.m_Graphics == null)
 				return;
-			m_Graphics.FillRectangle(new SolidBrush(m_DataGraphT.DataBackColor), this.Rectangle);
+			using(SolidBrush brush = new SolidBrush(m_DataGraphT.DataBackColor))
+				m_Graphics.FillRectangle(brush, this.Rectangle);
 		}
 		public void DrawStep()
 		{
@@ -199,7 +202,8 @@ namespace FenreLin.BData
 			}
 			
 			Color clrChannel = channelInfo.Color;
-			graphics.DrawLines(new Pen(clrChannel), pointsArr);
+			using(Pen pen = new Pen(clrChannel))
+				graphics.DrawLines(pen, pointsArr);
 		}
 		private void DrawChannelDataCombine(Graphics graphics, int chIndex)
 		{
@@ -221,7 +225,8 @@ namespace FenreLin.BData
 				pointsArr[i].X = this.Rectangle.Left+ (float)i*this.Rectangle.Width/writeIdx;
 			}
 			Color clrChannel = channelInfo.Color;
-			graphics.DrawLines(new Pen(clrChannel), pointsArr);
+			using(Pen pen = new Pen(clrChannel))
+				graphics.DrawLines(pen, pointsArr);
 
 		}
 		/// <summary>

@@ -40,7 +40,9 @@ namespace FenreLin.BData
 
             // Moves the frame 1 pixel in so more of the 3-pixel pen falls inside the bitmap.
             rect.Inflate(-1, -1);
-            g.DrawRectangle(new Pen(Color.Red, 3), rect);
+            using (Pen pen = new Pen(Color.Red, 3))
+                g.DrawRectangle(pen, rect);
+            g.Dispose();
 
             // finaly - adjust the size of this control
             //
@@ -57,9 +59,13 @@ namespace FenreLin.BData
             Graphics g = Graphics.FromImage(BackgroundImage);
             GraphicsUnit units = GraphicsUnit.Pixel;
 
-            g.FillRectangle(new SolidBrush(transparentColor), BackgroundImage.GetBounds(ref units));
-            g.FillPath(new SolidBrush(pathColor), path);
-            g.DrawPath(new Pen(pathColor), path);
+            using (SolidBrush brush = new SolidBrush(transparentColor))
+                g.FillRectangle(brush, BackgroundImage.GetBounds(ref units));
+            using (SolidBrush brush = new SolidBrush(pathColor))
+                g.FillPath(brush, path);
+            using (Pen pen = new Pen(pathColor))
+                g.DrawPath(pen, path);
+            g.Dispose();
 
             this.TransparencyKey = transparentColor;
             this.Size = BackgroundImage.Size;

@@ -597,7 +597,10 @@ namespace FenreLin.BData
             saveFileDialog.Filter = "Text files (*.txt)|*.txt|All files|*.*";
             res = saveFileDialog.ShowDialog();
             if (res != DialogResult.OK) 
+            { 
+                commentDlg.Dispose(); 
                 return;
+            }
 
             using (System.IO.StreamWriter outfile = new System.IO.StreamWriter(saveFileDialog.FileName))
             {
@@ -607,6 +610,7 @@ namespace FenreLin.BData
                     outfile.WriteLine(commentDlg.Comment);
                 outfile.Write(m_EventIndexListFiltered.ToStringWithDateTime());
             }
+            commentDlg.Dispose();
         }
     }
 

@@ -75,7 +75,7 @@ namespace FenreLin.BData
 			{
 				backgroundBrush = SystemBrushes.ActiveCaption;
 				// The active title uses a white, bold font on the system active-caption color.
-				textBrush = new SolidBrush(Color.White);
+				textBrush = Brushes.White;
 				font = new Font(TextFont, FontStyle.Bold);
 			}
 
@@ -88,6 +88,8 @@ namespace FenreLin.BData
 			float y = Location.Y;
 
 			m_Graphics.DrawString(m_Text, font, textBrush, x, y);
+			if (active)
+				font.Dispose();
 		}
 	}
 }

@@ -147,15 +147,15 @@ namespace FenreLin.BData
 			switch(labelState)
 			{
 				case LabelState.Highlighted:
-					bgBrush	= new SolidBrush(Color.LightCyan);
+					bgBrush	= Brushes.LightCyan;
 					break;
 				case LabelState.Disabled:
-					bgBrush		= new SolidBrush(Color.LightGray);
-					textBrush	= new SolidBrush(Color.Gray);
+					bgBrush		= Brushes.LightGray;
+					textBrush	= Brushes.Gray;
 					break;
 				case LabelState.Selected:
-					bgBrush		= new SolidBrush(Color.DarkBlue);
-					textBrush	= new SolidBrush(Color.White);
+					bgBrush		= Brushes.DarkBlue;
+					textBrush	= Brushes.White;
 					break;
 			}
 			m_Graphics.FillRectangle(bgBrush, rf);
@@ -166,7 +166,8 @@ namespace FenreLin.BData
 			// Centres the colour line on the first text line even when the label wraps onto
 			// several.
 			float y			= yPos + labelHeight / 2;
-			m_Graphics.DrawLine(new Pen(color, 2), x1, y, x2, y);
+			using(Pen pen = new Pen(color, 2))
+				m_Graphics.DrawLine(pen, x1, y, x2, y);
 
 			m_Graphics.DrawString(label, font, textBrush, x2+2, yPos);
 		}

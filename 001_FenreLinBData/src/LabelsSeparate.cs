@@ -95,15 +95,15 @@ namespace FenreLin.BData
 			switch(labelState)
 			{
 				case LabelState.Highlighted:
-					bgBrush	= new SolidBrush(Color.LightCyan);
+					bgBrush	= Brushes.LightCyan;
 					break;
 				case LabelState.Disabled:
-					bgBrush		= new SolidBrush(Color.LightGray);
-					textBrush	= new SolidBrush(Color.Gray);
+					bgBrush		= Brushes.LightGray;
+					textBrush	= Brushes.Gray;
 					break;
 				case LabelState.Selected:
-					bgBrush		= new SolidBrush(Color.DarkBlue);
-					textBrush	= new SolidBrush(Color.White);
+					bgBrush		= Brushes.DarkBlue;
+					textBrush	= Brushes.White;
 					break;
 			}
 			m_Graphics.FillRectangle(bgBrush, rf);

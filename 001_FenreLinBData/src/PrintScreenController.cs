@@ -94,6 +94,8 @@ namespace FenreLin.BData
             // Update the screen and get its image
             //
             m_Control.Update();
+            if (m_ControlImage != null)
+                m_ControlImage.Dispose();
             m_ControlImage = FenreLin.Utils.ScreenCapturing.GetWindowCaptureAsBitmap((int)m_Control.Handle);
             m_PrintDocument.DefaultPageSettings.Landscape = true;
             // Do preview
@@ -126,6 +128,8 @@ namespace FenreLin.BData
             //
             m_Control.Update();
 
+            if (m_ControlImage != null)
+                m_ControlImage.Dispose();
             m_ControlImage = FenreLin.Utils.ScreenCapturing.GetWindowCaptureAsBitmap((int)m_Control.Handle);
 
             // Set the required print mode

@@ -57,7 +57,8 @@ namespace FenreLin.BData {
                 int xCoord = (int)(Rectangle.Left + (x - fromValue)*xScaler + 0.5);
                 if (indMesh % numberOfSmallTicks == 0) { //рисуем метку для числа
                     if (ShowGrid)
-                        Graphics.DrawLine(new Pen(m_GridColor),xCoord,dataRect.Bottom,xCoord,dataRect.Top);
+                        using (Pen gridPen = new Pen(m_GridColor))
+                            Graphics.DrawLine(gridPen,xCoord,dataRect.Bottom,xCoord,dataRect.Top);
                     Graphics.DrawLine(Pen,xCoord,Rectangle.Top,xCoord,Rectangle.Top + m_BigTickSize);
 
                     double val = x;

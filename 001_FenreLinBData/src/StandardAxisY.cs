@@ -78,7 +78,8 @@ namespace FenreLin.BData {
                 // is itself a multiple of the big step.
                 if (indMesh % numberOfSmallTicks == 0) { //рисуем метку для числа
                     if (ShowGrid)
-                        Graphics.DrawLine(new Pen(m_GridColor),dataRect.Left,yCoord,dataRect.Right,yCoord);
+                        using (Pen gridPen = new Pen(m_GridColor))
+                            Graphics.DrawLine(gridPen,dataRect.Left,yCoord,dataRect.Right,yCoord);
                     Graphics.DrawLine(Pen,m_bigTicksX, yCoord,m_bigTicksX - m_BigTickSize,yCoord);
 
                     double val = y;

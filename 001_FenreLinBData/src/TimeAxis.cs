@@ -82,7 +82,7 @@ namespace FenreLin.BData {
                 // scan position.
                 if (span != tSpans[0]) {
                     int xBreakCoord = (int)(Rectangle.Left + ((double)span.StartScan/(double)m_DataGraph.DataBufferView.SizeInScans)*Rectangle.Width);
-                    Graphics.DrawLine(new Pen(Color.Blue),xBreakCoord,Rectangle.Top, xBreakCoord, Rectangle.Bottom);
+                    Graphics.DrawLine(Pens.Blue,xBreakCoord,Rectangle.Top, xBreakCoord, Rectangle.Bottom);
                     }
 
                 DateTime firstTime = span.StartDateTime;
@@ -112,8 +112,9 @@ namespace FenreLin.BData {
                     int locHigh     = Rectangle.Top + m_BigTickSize;
                     
                     if (ShowGrid)
-                        Graphics.DrawLine(new Pen(m_GridColor),xCoord, dataRect.Top,xCoord, dataRect.Bottom);
-                    Graphics.DrawLine(new Pen(Color.Black),xCoord, Rectangle.Top, xCoord, locHigh);
+                        using (Pen gridPen = new Pen(m_GridColor))
+                            Graphics.DrawLine(gridPen,xCoord, dataRect.Top,xCoord, dataRect.Bottom);
+                    Graphics.DrawLine(Pens.Black,xCoord, Rectangle.Top, xCoord, locHigh);
                     string s = DateTimeToString(time);
                     Graphics.DrawString(s, m_TextFont, m_TextBrush,xCoord - 1, locHigh + 2);
                     }

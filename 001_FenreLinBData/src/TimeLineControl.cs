@@ -401,6 +401,8 @@ namespace FenreLin.BData
 
                     // The drag control appears only on the first move, so a click without a move
                     // never erases the marker.
+                    if (m_DragControl != null)
+                        m_DragControl.Dispose();
                     m_DragControl = new DragControl();
 
                     m_DragControl.Opacity = 1;
@@ -508,6 +510,7 @@ namespace FenreLin.BData
 
             m_DragControl.Hide();
             m_DragControl.Dragging = false;
+            m_DragControl.Dispose();
             m_DragControl = null;
 
             // Positions are percentages of the view. A drop inside 0–100 redraws the marker there.
@@ -547,6 +550,8 @@ namespace FenreLin.BData
             m_TimeLineRectangle.Size = new Size(m_Width, m_DataGraph.DataRegion.Size.Height);
 
             // A new bitmap is made on every call, so the image always matches the current height.
+            if (m_Image != null)
+                m_Image.Dispose();
             m_Image = new Bitmap(m_TimeLineRectangle.Width, m_TimeLineRectangle.Height);
             Graphics graphics = Graphics.FromImage(m_Image);
 
@@ -578,8 +583,11 @@ namespace FenreLin.BData
             m_Path.AddLine(new Point(m_Width/2, 10), new Point(m_Width/2, y-10));
             m_Path.AddPolygon(points2);
          
-            graphics.FillPath(new SolidBrush(m_Color), m_Path);
-            graphics.DrawPath(new Pen(m_Color), m_Path);
+            using (SolidBrush brush = new SolidBrush(m_Color))
+                graphics.FillPath(brush, m_Path);
+            using (Pen pen = new Pen(m_Color))
+                graphics.DrawPath(pen, m_Path);
+            graphics.Dispose();
         }
 
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip;

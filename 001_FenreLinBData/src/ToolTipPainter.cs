@@ -60,21 +60,27 @@ namespace FenreLin.BData
 
             // Draw the new tool tip
             //
+            if (m_ToolTipImage != null)
+                m_ToolTipImage.Dispose();
             m_ToolTipImage = new Bitmap(m_PaintBitmap, strW, strH);
             Graphics toolTipGraphics = Graphics.FromImage(m_ToolTipImage);
             GraphicsUnit unit = GraphicsUnit.Pixel;
-            toolTipGraphics.FillRectangle(new SolidBrush(Color.FromKnownColor(KnownColor.Info)), m_ToolTipImage.GetBounds(ref unit));
-            toolTipGraphics.DrawString(toolTipText, font, new SolidBrush(Color.Black), 0, 0);
+            toolTipGraphics.FillRectangle(SystemBrushes.Info, m_ToolTipImage.GetBounds(ref unit));
+            toolTipGraphics.DrawString(toolTipText, font, Brushes.Black, 0, 0);
             // The border is drawn 1 px short because the rectangle outline includes its right and
             // bottom edges.
-            toolTipGraphics.DrawRectangle(new Pen(Color.Black), new Rectangle(0, 0, strW - 1, strH - 1));
+            toolTipGraphics.DrawRectangle(Pens.Black, new Rectangle(0, 0, strW - 1, strH - 1));
+            toolTipGraphics.Dispose();
 
             // Save the image under the new tool tip
             //
+            if (m_UnderToolTipImage != null)
+                m_UnderToolTipImage.Dispose();
             m_UnderToolTipImage = new Bitmap(m_PaintBitmap, strW, strH);
             Graphics underToolTipGraphics = Graphics.FromImage(m_UnderToolTipImage);
             // Copies the source rectangle r of the paint bitmap into the saved image at (0,0).
             underToolTipGraphics.DrawImage(m_PaintBitmap, 0, 0, r, GraphicsUnit.Pixel);
+            underToolTipGraphics.Dispose();
 
             m_UnderToolTipPoint = p;
             m_UnderToolTipRect = r;
