@@ -37,6 +37,7 @@ namespace FenreLin.BData
 		public DataReader(DataFormatInfo info)
 		{
             m_DataFormatInfo = info;
+            m_Name = info.RecordName;
 			m_Clock = new DataClock();
 		}
 
@@ -300,6 +301,8 @@ namespace FenreLin.BData
 			// Only events whose content is not already present are added, so reading the same list
 			// twice adds nothing.
 			List<DataEvent> lastAddedEvents = m_Events.AddEventRangeIfUniqueByContent(dataEvents.EventList);
+			if (lastAddedEvents != null && OnEventsChanged != null)
+				OnEventsChanged(m_Events.EventList);
 
 			if (UpdateTimeBreaks() && OnTimeBreaksChanged != null)
                 OnTimeBreaksChanged(m_Clock.TimeBreaksList);
@@ -337,7 +340,7 @@ namespace FenreLin.BData
                 {
                     int sampleInfo = e.text.IndexOf("Sample: ", StringComparison.OrdinalIgnoreCase);
                     if (sampleInfo != -1)
-                        gap = Double.Parse(e.text.Substring(sampleInfo + "Sample: ".Length));
+                        gap = Double.Parse(e.text.Substring(sampleInfo + "Sample: ".Length).Split(' ')[0]);
                 }
 
                 // The break event marks where recording resumed, so the gap ends at e.DateTime.

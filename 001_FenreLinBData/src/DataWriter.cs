@@ -434,8 +434,8 @@ namespace FenreLin.BData
 		{
 			if (!Opened) return false;
 
-			// Same rewrite-from-start as the info file; a failed serialize returns false without
-			// recording the exception.
+			// Same rewrite-from-start as the info file; a failed serialize records the exception
+			// and returns false.
 			m_eventsFileStream.Seek(0, SeekOrigin.Begin);
 
 			XmlSerializer serializer = new XmlSerializer(typeof(DataEvents));
@@ -444,8 +444,9 @@ namespace FenreLin.BData
 			{
 				serializer.Serialize(m_eventsStreamWriter, Events);
 			}
-			catch
+			catch (Exception exception)
 			{
+				m_Exception = exception;
 				return false;
 			}
 

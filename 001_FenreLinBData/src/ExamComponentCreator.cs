@@ -134,7 +134,7 @@ namespace FenreLin.BData
 
 			// Determine item type depending on file extension
 			foreach (ExamComponentCreatorItem item in m_ItemsList)
-				if (item.FileExtension.Contains(ext))
+				if (item.FileExtension == ext)
 					return CreateComponentFromItem(filePath, item);
 
 			return null;

@@ -25,7 +25,7 @@ namespace FenreLin.BData
 		/// <summary>
 		/// Shared by all instances. Changing it affects the text of every event created later.
 		/// </summary>
-		private static string s_TimeBreakTimeFormatString = "hh:mm:ss.fff";
+		private static string s_TimeBreakTimeFormatString = "HH:mm:ss.fff";
 
 		public double GapSeconds
 		{

@@ -54,7 +54,7 @@ namespace FenreLin.BData
 
         public Color ToColor()
         {
-            Color ret = Color.FromName(name);
+            Color ret = (name == null) ? Color.Empty : Color.FromName(name);
 
             if (name == null || name == "" || ret == Color.Empty)
             {
