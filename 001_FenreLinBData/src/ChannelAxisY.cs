@@ -63,7 +63,7 @@ namespace FenreLin.BData {
   
                 //если дробной части нет, но есть место под точку и м.б. цифры после точки, то сдвигаем подпись дополнительно на ширину,
                 //соответствующую максимальному числу цифр после точки
-                if (unitsText.IndexOf(".") < 0 && m_MaxAfterPointPos > 0) { //если дробной части нет, то сдвигаем вправо
+                if (unitsText.IndexOf(System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator) < 0 && m_MaxAfterPointPos > 0) { //если дробной части нет, то сдвигаем вправо
                         // 10^-m_MaxAfterPointPos, e.g. 0.01 for two fraction digits; adding it
                         // makes a whole value measure as wide as one with all its fraction digits,
                         // so whole and fractional labels line up.
@@ -107,7 +107,7 @@ namespace FenreLin.BData {
                 amp        = AdjustValue(amp);
                 string unitsText   = amp.ToString();
                 Size   textDimension = Size.Truncate(Graphics.MeasureString(unitsText , m_TextFont));
-                string[] valParts = unitsText.Split(new char[]{'.'},2);
+                string[] valParts = unitsText.Split(new string[]{System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator},2,System.StringSplitOptions.None);
                 if (valParts.Length == 2 && m_MaxAfterPointPos < valParts[1].Length)
                     m_MaxAfterPointPos = valParts[1].Length;
                 if (maxSizeBeforePoint < valParts[0].Length)

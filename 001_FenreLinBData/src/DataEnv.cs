@@ -347,7 +347,7 @@ namespace FenreLin.BData
 
 		 public void Pause()
 		 {
-			 StopPlay();
+			 PausePlay();
 			 NavToolbar.SetPauseState();
 		 }
 

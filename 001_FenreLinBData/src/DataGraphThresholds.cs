@@ -160,7 +160,7 @@ namespace FenreLin.BData
         }
         public void MouseUp(Point p)
         {
-            DrawReversibleLine(p);
+            DrawReversibleLine(m_MousePoint);
             // The committed value is the one shown at the last tracked point, already rounded to
             // the line's precision. A release outside the data region keeps the old value.
             double value = DrawValue(m_MousePoint, false);

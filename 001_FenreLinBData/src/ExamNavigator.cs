@@ -192,7 +192,7 @@ namespace FenreLin.BData
 		/// </summary>
 		public void Pause()
 		{			
-			StopPlay();
+			PausePlay();
 			this.NavToolbar.SetPauseState();
 		}
 

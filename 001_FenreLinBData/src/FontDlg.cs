@@ -417,11 +417,13 @@ namespace FenreLin.BData
 				{
 					CheckBox  cb = (CheckBox)ctl;
 					// Each change raises checkBox_CheckedChanged, which applies fonts too, so
-					// fonts are applied per changed box and once more after the loop.
+					// fonts are applied per changed box and, when checking, once more after the
+					// loop; unchecking would only repeat the reminder.
 					cb.Checked = state ;
 				}
 			}
-			ApplyFontChanges();		
+			if( state )
+				ApplyFontChanges();		
 
 
 		}

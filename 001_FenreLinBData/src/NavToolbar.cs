@@ -393,7 +393,7 @@ namespace FenreLin.BData
 				Invoke(new SetToolbarStateCallback(SetPauseState));
 			} else {
 				UpdatePlayButtonToolTip();
-				btPlayStop.ImageIndex = 6;	// display "pause" button.
+				btPlayStop.ImageIndex = 4;	// display "play" button.
 				btHome.Enabled = true;	// enable controls
 				btPageLeft.Enabled = true;
 				btPageRight.Enabled = true;
@@ -408,7 +408,7 @@ namespace FenreLin.BData
 				Invoke(new SetToolbarStateCallback(SetResetState));
 			} else {
 				UpdatePlayButtonToolTip();
-				// Only the reset state shows image 4. Play and pause both show image 6.
+				// Reset and pause show image 4 (play); only play shows image 6 (pause).
 				btPlayStop.ImageIndex = 4;
 				btHome.Enabled = true;	// enable controls
 				btPageLeft.Enabled = true;

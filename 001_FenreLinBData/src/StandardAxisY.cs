@@ -93,7 +93,7 @@ namespace FenreLin.BData {
 
                     //если дробной части нет, но есть место под точку и м.б. цифры после точки, то сдвигаем подпись дополнительно на ширину,
                     //соответствующую максимальному числу цифр после точки
-                    if (unitsText.IndexOf(".") < 0 && m_MaxAfterPointPos > 0) { //если дробной части нет, то сдвигаем вправо
+                    if (unitsText.IndexOf(System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator) < 0 && m_MaxAfterPointPos > 0) { //если дробной части нет, то сдвигаем вправо
                         double maxAfterPointSize = 1;
                         for (int j=0;j<m_MaxAfterPointPos;j++)
                             maxAfterPointSize /= 10;
@@ -150,7 +150,7 @@ namespace FenreLin.BData {
                 if (indMesh % numberOfSmallTicks == 0) { //измеряем ширину числа
                     string unitsText = y.ToString();
 		            Size textDimension = Size.Truncate (Graphics.MeasureString (y.ToString () , m_TextFont));
-                    string[] valParts = unitsText.Split(new char[]{'.'},2);
+                    string[] valParts = unitsText.Split(new string[]{System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator},2,System.StringSplitOptions.None);
                     if (valParts.Length == 2 && m_MaxAfterPointPos < valParts[1].Length)
                         m_MaxAfterPointPos = valParts[1].Length;
                     tickSize = textDimension.Width;

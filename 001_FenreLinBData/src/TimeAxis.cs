@@ -138,7 +138,7 @@ namespace FenreLin.BData {
             DateTime firstDate    = new DateTime(dt.Year,dt.Month,dt.Day);
             // Day offset from the buffer's first calendar day. Later days are numbered from 1, so
             // the next day shows "2d"; earlier days show a negative count, such as "-1d".
-            int      curDaysOffset = (dateTime - firstDate).Days;
+            int      curDaysOffset = (dateTime.Date - firstDate).Days;
             if (curDaysOffset > 0)
                 s = (curDaysOffset+1).ToString()+"d "+s;
             else if (curDaysOffset < 0)

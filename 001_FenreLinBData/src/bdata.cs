@@ -1407,9 +1407,8 @@ namespace FenreLin.BData
         {
             get
             {
-                // PointToScreen is given the container's own Location, which is in parent
-                // coordinates, so the result is offset by that location.
-                return (m_GraphsContainer.PointToScreen(m_GraphsContainer.Location));
+                // The container's own top-left corner, in screen coordinates.
+                return (m_GraphsContainer.PointToScreen(Point.Empty));
             }
         }
 
