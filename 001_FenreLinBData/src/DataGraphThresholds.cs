@@ -160,7 +160,7 @@ namespace FenreLin.BData
         }
         public void MouseUp(Point p)
         {
-            DrawReversibleLine(p);
+            DrawReversibleLine(m_MousePoint);
             // The committed value is the one shown at the last tracked point, already rounded to
             // the line's precision. A release outside the data region keeps the old value.
             double value = DrawValue(m_MousePoint, false);
@@ -271,7 +271,7 @@ namespace FenreLin.BData
                     m_UnderTextBitmap = null;
 
                 // The floating label is always drawn in black, whatever the threshold's own brush.
-                g.DrawString(s, threshold.TextFont, new SolidBrush(Color.Black), pt.X, pt.Y);
+                g.DrawString(s, threshold.TextFont, Brushes.Black, pt.X, pt.Y);
             }
             else
             {

@@ -79,7 +79,8 @@ namespace FenreLin.BData {
                 // is itself a multiple of the big step.
                 if (indMesh % numberOfSmallTicks == 0) { //рисуем метку для числа
                     if (ShowGrid)
-                        Graphics.DrawLine(new Pen(m_GridColor),dataRect.Left,yCoord,dataRect.Right,yCoord);
+                        using (Pen gridPen = new Pen(m_GridColor))
+                            Graphics.DrawLine(gridPen,dataRect.Left,yCoord,dataRect.Right,yCoord);
                     Graphics.DrawLine(Pen,m_bigTicksX, yCoord,m_bigTicksX - m_BigTickSize,yCoord);
 
                     double val = y;
@@ -93,7 +94,7 @@ namespace FenreLin.BData {
 
                     //если дробной части нет, но есть место под точку и м.б. цифры после точки, то сдвигаем подпись дополнительно на ширину,
                     //соответствующую максимальному числу цифр после точки
-                    if (unitsText.IndexOf(".") < 0 && m_MaxAfterPointPos > 0) { //если дробной части нет, то сдвигаем вправо
+                    if (unitsText.IndexOf(System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator) < 0 && m_MaxAfterPointPos > 0) { //если дробной части нет, то сдвигаем вправо
                         double maxAfterPointSize = 1;
                         for (int j=0;j<m_MaxAfterPointPos;j++)
                             maxAfterPointSize /= 10;
@@ -150,7 +151,7 @@ namespace FenreLin.BData {
                 if (indMesh % numberOfSmallTicks == 0) { //измеряем ширину числа
                     string unitsText = y.ToString();
 		            Size textDimension = Size.Truncate (Graphics.MeasureString (y.ToString () , m_TextFont));
-                    string[] valParts = unitsText.Split(new char[]{'.'},2);
+                    string[] valParts = unitsText.Split(new string[]{System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator},2,System.StringSplitOptions.None);
                     if (valParts.Length == 2 && m_MaxAfterPointPos < valParts[1].Length)
                         m_MaxAfterPointPos = valParts[1].Length;
                     tickSize = textDimension.Width;
