@@ -479,6 +479,7 @@ namespace FenreLin.Tests
         }
     }
 
+    [Collection("WinForms")]
     public class XmlGraphicsTests
     {
         public class Style

@@ -67,6 +67,7 @@ namespace FenreLin.Tests
         public override bool FeedData(float[] data, uint numberOfScans) { Data.AddRange(data); return true; }
     }
 
+    [Collection("WinForms")]
     public class EegAnalyzerTests
     {
         static readonly DateTime Begin = new DateTime(2021, 3, 15, 9, 30, 0);

@@ -15,8 +15,10 @@ namespace FenreLin.Tests
     /// <summary>
     /// The review jobs, with the sample recording opened as the review example opens it: through
     /// ExamComponentCreator into an ExamContainer on a shown form, each exam with a
-    /// SampleCalculator.
+    /// SampleCalculator. Mono's GDI+ crashes when two threads measure text at once, so the test
+    /// classes that draw share one collection and run one after another.
     /// </summary>
+    [Collection("WinForms")]
     public class ReviewTests : IDisposable
     {
         static readonly string Sample = Path.GetFullPath(Path.Combine(

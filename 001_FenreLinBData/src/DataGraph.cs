@@ -996,8 +996,9 @@ namespace FenreLin.BData
 			if(ViewMode == GraphViewMode.SeparateChannels) // this commad is just for combine views
 				return;
 			double maxValue = GetMaxDataValue();
-			// Scaling a zero maximum by 1.1 or 0.9 would add no margin, so it is left alone.
-			if(Math.Abs(maxValue) <= double.Epsilon)
+			// Scaling a zero maximum by 1.1 or 0.9 would add no margin, so it is left alone; nor is
+			// double.MinValue, given when no channel is enabled.
+			if(Math.Abs(maxValue) <= double.Epsilon || maxValue == double.MinValue)
 				return;
 			
 			// Add some space for better looking
@@ -1013,7 +1014,7 @@ namespace FenreLin.BData
 			if(ViewMode == GraphViewMode.SeparateChannels) // this commad is just for combine views
 				return;
 			double minValue = GetMinDataValue();
-			if(Math.Abs(minValue) <= double.Epsilon)
+			if(Math.Abs(minValue) <= double.Epsilon || minValue == double.MaxValue)
 				return;
 			
 			// Add some space for better looking

@@ -646,6 +646,9 @@ namespace FenreLin.BData
             // color across resets.
             ApplyColorSchema();
             
+            // The old bitmap and its Graphics are released first.
+            if (Graphics != null) Graphics.Dispose();
+            if (bitmap != null) bitmap.Dispose();
             bitmap = new Bitmap(paintGraph.Size.Width, paintGraph.Size.Height);
             Graphics = Graphics.FromImage(bitmap);
             
