@@ -49,11 +49,12 @@ namespace EegAnalyzersB
           MaxFreqRangeHz = c_maxFreqRangeHz;
 
         // With no seconds given, seconds are derived from the default point count; e.g. 128 / 60
-        // gives 2 by integer division, which then makes 120 points, rounded up to 128.
+        // gives 2 by integer division, which then makes 120 points, rounded up to 128. Above 64 Hz
+        // the division gives 0, so at least 1 second is taken.
         if (numberOfSecondsForFFT != 0)
             NumberOfSecondsForFFT = numberOfSecondsForFFT;
         else
-            NumberOfSecondsForFFT = NumberOfPointsInFFT / (MaxFreqRangeHz * 2);
+            NumberOfSecondsForFFT = Math.Max(1, NumberOfPointsInFFT / (MaxFreqRangeHz * 2));
 
         // One row per entry of chChecked, and row i reads DataChannels[i], so the buffer must hold
         // at least that many channels.
