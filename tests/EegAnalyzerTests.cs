@@ -408,7 +408,7 @@ namespace FenreLin.Tests
         {
             PlugIn a = NewAnalyzer(new TestHost());
             a.StartAnalyzer();
-            a.FeedData(3000, new float[3000], 0, 0.0);    // 4 s of a 10 s buffer
+            a.FeedData(3000, Enumerable.Repeat(10f, 3000).ToArray(), 0, 0.0);    // 4 s of a 10 s buffer
             a.FeedOneEvent(EventXml(500, 2.0, "Tech_Comment", "EV"));
             DataBufferT buffer = a.EegBuffer;
 
@@ -421,6 +421,15 @@ namespace FenreLin.Tests
                 b1.DrawLabelsAndStep();
             }
             AssertDrawn(bmp, b1);
+
+            // twice the units per bit, twice as far from Fz's baseline at a quarter of the height
+            Func<int> fzY = () => Enumerable.Range(0, 200).First(y => bmp.GetPixel(b1.EegRectangle.Right - 5, y).ToArgb() == Color.Magenta.ToArgb());
+            int y1 = fzY();
+            buffer.DataChannels[0].ChannelInfo.UnitsPerBit = 2;
+            using (Graphics g = Graphics.FromImage(bmp))
+                new EegImageBuilder(buffer, g, new Rectangle(0, 0, 400, 200)).DrawStep();
+            Assert.True(y1 > 55);
+            Assert.InRange(fzY() - 50, 2 * (y1 - 50) - 2, 2 * (y1 - 50) + 2);
 
             using (Panel panel = new Panel { Size = new Size(300, 150) })
             {

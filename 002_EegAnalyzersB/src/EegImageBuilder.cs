@@ -229,10 +229,10 @@ namespace EegAnalyzersB
             // top or bottom edge. The labels use the same formula so that each label lines up with
             // its trace.
             float ZeroY = m_eegRect.Top + (float)m_eegRect.Height / (m_eegBuffer.Nchan + 1) * (chIndex + 1);
-            // This scales the physical pixels-per-mm value by how tall the area is compared with
-            // the whole primary screen.
+            // A physical unit (a bit times UnitsPerBit) is one mm of the screen, scaled by how tall
+            // the area is compared with the whole primary screen.
             double screenCoef = (double)m_eegRect.Height / s_screenHeight;
-            double multiplier = channel.ChannelInfo.UnitsPerBit * s_pixelsPerMm / channel.ChannelInfo.UnitsPerBit;
+            double multiplier = channel.ChannelInfo.UnitsPerBit * s_pixelsPerMm;
             multiplier *= screenCoef;
 
             int i;
