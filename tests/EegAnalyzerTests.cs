@@ -436,7 +436,9 @@ namespace FenreLin.Tests
                 EegImageBuilder b2 = new EegImageBuilder(new EegImageSettings(), buffer, panel);
                 b2.DrawLabelsAndStep();
                 AssertDrawn(b2.EegBitmap, b2);
+                Bitmap old = b2.EegBitmap;
                 b2.Resize(new Size(500, 120), Graphics.FromImage(bmp));
+                Assert.Throws<ArgumentException>(() => old.Width);    // released
                 b2.DrawLabelsAndStep();
                 Assert.Equal(new Size(500, 120), b2.EegBitmap.Size);
                 AssertDrawn(b2.EegBitmap, b2);

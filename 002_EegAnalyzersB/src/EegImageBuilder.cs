@@ -119,6 +119,12 @@ namespace EegAnalyzersB
                 m_bitmap = null;
                 return;
             }
+            // The previous bitmap and the graphics drawn into it are released.
+            if (m_bitmap != null)
+            {
+                m_graphics.Dispose();
+                m_bitmap.Dispose();
+            }
             // The regions are recomputed because the label width depends on the new graphics.
             m_bitmap = new System.Drawing.Bitmap(newSize.Width, newSize.Height, g);
             m_graphics = System.Drawing.Graphics.FromImage(m_bitmap);
