@@ -73,8 +73,8 @@ namespace EegAnalyzersB
             {
                 // Averaging factor that reduces the sample rate to about twice the max frequency;
                 // e.g. 256 Hz with 30 Hz gives 4, a time step of 1/64 s and a frequency step of
-                // 256 / (128 * 4) = 0.5 Hz.
-                m_movingAvg[i] = (int)(sr / (MaxFreqRangeHz * 2));
+                // 256 / (128 * 4) = 0.5 Hz. A rate below twice the max frequency is not averaged.
+                m_movingAvg[i] = Math.Max(1, (int)(sr / (MaxFreqRangeHz * 2)));
                 m_timeSteps[i] = (float)(m_movingAvg[i] / sr);
                 m_freqSteps[i] = (float)(sr / (NumberOfPointsInFFT * m_movingAvg[i]));
             }
