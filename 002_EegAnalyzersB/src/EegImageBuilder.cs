@@ -180,7 +180,8 @@ namespace EegAnalyzersB
                 return;
 
             // Clean background
-            m_graphics.FillRectangle(new SolidBrush(m_backgroundColor), m_eegRect);
+            using (SolidBrush brush = new SolidBrush(m_backgroundColor))
+                m_graphics.FillRectangle(brush, m_eegRect);
 
             DrawGrid();
             for (int i = 0; i < m_eegBuffer.Nchan; i++)
@@ -209,7 +210,8 @@ namespace EegAnalyzersB
                 // With nSec = 10 and a width of 1000, the second lines fall at every 100 pixels,
                 // and the last one is at the right edge.
                 int x = m_eegRect.Left + m_eegRect.Width * sec / nSec;
-                m_graphics.DrawLine(new Pen(m_gridColor), x, m_eegRect.Top, x, m_eegRect.Bottom);
+                using (Pen secPen = new Pen(m_gridColor))
+                    m_graphics.DrawLine(secPen, x, m_eegRect.Top, x, m_eegRect.Bottom);
                 // The 200 ms dashes are skipped after the final second line, because they would
                 // lie past the right edge.
                 if (m_grid200msec && sec != nSec)
@@ -223,6 +225,7 @@ namespace EegAnalyzersB
                         // dashNum 2, x = 1000*17/50 = 340.
                         x = m_eegRect.Left + (m_eegRect.Width * (sec * 5 + dashNum)) / (nSec * 5);
                         m_graphics.DrawLine(pen, x, m_eegRect.Top, x, m_eegRect.Bottom);
+                        pen.Dispose();
                     }
                 }
             }
@@ -251,7 +254,8 @@ namespace EegAnalyzersB
             }
             Color color = Color.Magenta;
             // DrawLines uses the whole array, which is sized to SizeInScans.
-            graphics.DrawLines(new Pen(color), m_drawPoints);
+            using (Pen pen = new Pen(color))
+                graphics.DrawLines(pen, m_drawPoints);
         }
         private int EegScanToPixel(long scan)
         {
