@@ -1130,14 +1130,14 @@ namespace EegAnalyzersB
 			// at the exam's begin.
 			if (m_startTime == DateTime.MinValue)
 			{
-				// m_startTime is an exam-based time here, while GetSpeed subtracts it from
-				// DateTime.Now, so the two are on different time bases.
-				m_startTime = m_examTechInfo.BeginDateTime.AddSeconds(timeSec);
+				// m_startTime is the time the first block came, which GetSpeed subtracts from
+				// DateTime.Now.
+				m_startTime = DateTime.Now;
 				
 				// Make sure the clock start time is updated.
 				if (UseProcessingTreeModel)
 				{
-					m_iNode.Clock.StartDateTime = m_startTime;
+					m_iNode.Clock.StartDateTime = m_examTechInfo.BeginDateTime.AddSeconds(timeSec);
 				}
 			}
 
