@@ -49,11 +49,12 @@ namespace EegAnalyzersB
           MaxFreqRangeHz = c_maxFreqRangeHz;
 
         // With no seconds given, seconds are derived from the default point count; e.g. 128 / 60
-        // gives 2 by integer division, which then makes 120 points, rounded up to 128.
+        // gives 2 by integer division, which then makes 120 points, rounded up to 128. Above 64 Hz
+        // the division gives 0, so at least 1 second is taken.
         if (numberOfSecondsForFFT != 0)
             NumberOfSecondsForFFT = numberOfSecondsForFFT;
         else
-            NumberOfSecondsForFFT = NumberOfPointsInFFT / (MaxFreqRangeHz * 2);
+            NumberOfSecondsForFFT = Math.Max(1, NumberOfPointsInFFT / (MaxFreqRangeHz * 2));
 
         // One row per entry of chChecked, and row i reads DataChannels[i], so the buffer must hold
         // at least that many channels.
@@ -72,8 +73,8 @@ namespace EegAnalyzersB
             {
                 // Averaging factor that reduces the sample rate to about twice the max frequency;
                 // e.g. 256 Hz with 30 Hz gives 4, a time step of 1/64 s and a frequency step of
-                // 256 / (128 * 4) = 0.5 Hz.
-                m_movingAvg[i] = (int)(sr / (MaxFreqRangeHz * 2));
+                // 256 / (128 * 4) = 0.5 Hz. A rate below twice the max frequency is not averaged.
+                m_movingAvg[i] = Math.Max(1, (int)(sr / (MaxFreqRangeHz * 2)));
                 m_timeSteps[i] = (float)(m_movingAvg[i] / sr);
                 m_freqSteps[i] = (float)(sr / (NumberOfPointsInFFT * m_movingAvg[i]));
             }

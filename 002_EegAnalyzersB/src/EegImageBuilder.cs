@@ -119,6 +119,12 @@ namespace EegAnalyzersB
                 m_bitmap = null;
                 return;
             }
+            // The previous bitmap and the graphics drawn into it are released.
+            if (m_bitmap != null)
+            {
+                m_graphics.Dispose();
+                m_bitmap.Dispose();
+            }
             // The regions are recomputed because the label width depends on the new graphics.
             m_bitmap = new System.Drawing.Bitmap(newSize.Width, newSize.Height, g);
             m_graphics = System.Drawing.Graphics.FromImage(m_bitmap);
@@ -174,7 +180,8 @@ namespace EegAnalyzersB
                 return;
 
             // Clean background
-            m_graphics.FillRectangle(new SolidBrush(m_backgroundColor), m_eegRect);
+            using (SolidBrush brush = new SolidBrush(m_backgroundColor))
+                m_graphics.FillRectangle(brush, m_eegRect);
 
             DrawGrid();
             for (int i = 0; i < m_eegBuffer.Nchan; i++)
@@ -203,7 +210,8 @@ namespace EegAnalyzersB
                 // With nSec = 10 and a width of 1000, the second lines fall at every 100 pixels,
                 // and the last one is at the right edge.
                 int x = m_eegRect.Left + m_eegRect.Width * sec / nSec;
-                m_graphics.DrawLine(new Pen(m_gridColor), x, m_eegRect.Top, x, m_eegRect.Bottom);
+                using (Pen secPen = new Pen(m_gridColor))
+                    m_graphics.DrawLine(secPen, x, m_eegRect.Top, x, m_eegRect.Bottom);
                 // The 200 ms dashes are skipped after the final second line, because they would
                 // lie past the right edge.
                 if (m_grid200msec && sec != nSec)
@@ -217,6 +225,7 @@ namespace EegAnalyzersB
                         // dashNum 2, x = 1000*17/50 = 340.
                         x = m_eegRect.Left + (m_eegRect.Width * (sec * 5 + dashNum)) / (nSec * 5);
                         m_graphics.DrawLine(pen, x, m_eegRect.Top, x, m_eegRect.Bottom);
+                        pen.Dispose();
                     }
                 }
             }
@@ -229,10 +238,10 @@ namespace EegAnalyzersB
             // top or bottom edge. The labels use the same formula so that each label lines up with
             // its trace.
             float ZeroY = m_eegRect.Top + (float)m_eegRect.Height / (m_eegBuffer.Nchan + 1) * (chIndex + 1);
-            // This scales the physical pixels-per-mm value by how tall the area is compared with
-            // the whole primary screen.
+            // A physical unit (a bit times UnitsPerBit) is one mm of the screen, scaled by how tall
+            // the area is compared with the whole primary screen.
             double screenCoef = (double)m_eegRect.Height / s_screenHeight;
-            double multiplier = channel.ChannelInfo.UnitsPerBit * s_pixelsPerMm / channel.ChannelInfo.UnitsPerBit;
+            double multiplier = channel.ChannelInfo.UnitsPerBit * s_pixelsPerMm;
             multiplier *= screenCoef;
 
             int i;
@@ -245,7 +254,8 @@ namespace EegAnalyzersB
             }
             Color color = Color.Magenta;
             // DrawLines uses the whole array, which is sized to SizeInScans.
-            graphics.DrawLines(new Pen(color), m_drawPoints);
+            using (Pen pen = new Pen(color))
+                graphics.DrawLines(pen, m_drawPoints);
         }
         private int EegScanToPixel(long scan)
         {
