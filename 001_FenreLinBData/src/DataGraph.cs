@@ -1417,7 +1417,7 @@ namespace FenreLin.BData
 					// Releasing Ctrl ends the mode on the next move with no button pressed.
 					if(Control.ModifierKeys == Keys.Control) {
 						if(m_MouseMoveMode == MouseMoveMode.Data)
-							StartValueCurrsorMode(e);
+							StartValueCursorMode(e);
 					}
 					else {
 						if(m_MouseMoveMode != MouseMoveMode.Data)
@@ -1607,7 +1607,7 @@ namespace FenreLin.BData
 		/// picked, however far away. It returns null only when no channel is enabled. In that case
 		/// the mode stays Data and the next Ctrl move tries again.
 		/// </summary>
-		private void StartValueCurrsorMode(MouseEventArgs e) {
+		private void StartValueCursorMode(MouseEventArgs e) {
 			int dist;
 			m_MouseChannel = GetClosestChannel(e.Location, out dist); // find the channel under the cursor
 			

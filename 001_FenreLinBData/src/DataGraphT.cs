@@ -477,7 +477,7 @@ namespace FenreLin.BData
         #region methods
         public void InvalidateRect(Rectangle rect)
         {
-            this.paintGraph.Invalidate(rect);
+            this.panelGraph.Invalidate(rect);
         }
         
         public void SuspendDrawing()
@@ -549,7 +549,7 @@ namespace FenreLin.BData
             if (toolbar != null)
             {
                 // The toolbar is a child of this control, while Title's location is relative to
-                // paintGraph. Its X therefore adds the left offsets of both split container
+                // panelGraph. Its X therefore adds the left offsets of both split container
                 // panels.
                 toolbar.Location = new Point(
                     splitContainer_LabelsAndGraph.Panel2.Left+splitContainer_EventsAndLabelsGraph.Panel2.Left,
@@ -639,7 +639,7 @@ namespace FenreLin.BData
             if (dataBufferView == null)
                 return false;
 
-            if (paintGraph.Size.Width <= 0 || paintGraph.Size.Height <= 0)
+            if (panelGraph.Size.Width <= 0 || panelGraph.Size.Height <= 0)
                 return false;
 
             // Colors are reassigned from the start of the schema, so each channel keeps the same
@@ -649,7 +649,7 @@ namespace FenreLin.BData
             // The old bitmap and its Graphics are released first.
             if (Graphics != null) Graphics.Dispose();
             if (bitmap != null) bitmap.Dispose();
-            bitmap = new Bitmap(paintGraph.Size.Width, paintGraph.Size.Height);
+            bitmap = new Bitmap(panelGraph.Size.Width, panelGraph.Size.Height);
             Graphics = Graphics.FromImage(bitmap);
             
             // pictureRect covers the whole new bitmap, and all region rectangles are derived from
@@ -678,7 +678,7 @@ namespace FenreLin.BData
         {
             if (dataRegion == null) return;
             
-            SolidBrush emptyBrush = new SolidBrush(paintGraph.BackColor);
+            SolidBrush emptyBrush = new SolidBrush(panelGraph.BackColor);
             Graphics.FillRectangle(
                 emptyBrush,
                 emptyRegions[0].Rectangle
@@ -726,9 +726,9 @@ namespace FenreLin.BData
 
             DrawDataOnBitmap();
             
-            paintGraph.Invalidate();
+            panelGraph.Invalidate();
 
-            // The toolbar overlaps paintGraph, so it is raised again after each invalidate.
+            // The toolbar overlaps panelGraph, so it is raised again after each invalidate.
             if(toolbar != null)
                 toolbar.BringToFront();
         }
@@ -860,9 +860,9 @@ namespace FenreLin.BData
             axisX.SetupAxis();
             
             if (zoom == 1)
-                paintGraph.Cursor = Cursors.Default;
+                panelGraph.Cursor = Cursors.Default;
             else
-                paintGraph.Cursor = Cursors.Hand;
+                panelGraph.Cursor = Cursors.Hand;
         }
         /// <summary>
         /// The bitmap and layout are rebuilt even while drawing is suspended, so they stay matched
@@ -870,8 +870,7 @@ namespace FenreLin.BData
         /// </summary>
         public void RefreshDataGraph()
         {
-            bool bOK = ResetDataGraph();
-            if (!bOK)
+            if (!ResetDataGraph())
                 return;
             if (drawingSuspended)
                 return;
@@ -905,8 +904,8 @@ namespace FenreLin.BData
                 isActive = true;
 
             graphTitle.DrawTitle(isActive);
-            paintGraph.Invalidate(graphTitle.Rectangle);
-            paintGraph.Update();
+            panelGraph.Invalidate(graphTitle.Rectangle);
+            panelGraph.Update();
         }
         #region additional methods
         /// <summary>
@@ -999,9 +998,9 @@ namespace FenreLin.BData
                 this.axisX.SetupAxis();
                 this.InvokeDrawData();
                 if (zoom == 1.0)
-                    paintGraph.Cursor = Cursors.Default;
+                    panelGraph.Cursor = Cursors.Default;
                 else
-                    paintGraph.Cursor = Cursors.Hand;
+                    panelGraph.Cursor = Cursors.Hand;
             }
             
             if (cameFromSync || SyncedWithLinked)
@@ -1138,7 +1137,7 @@ namespace FenreLin.BData
         /// with ties kept by list order. It counts only if strictly closer than eps: with eps 2
         /// from MouseMove, that means within 1 pixel.
         /// </summary>
-        private DataGraphChannel ChannelUnderMouse(Point m_MousePoint, int eps)
+        private DataGraphChannel ChannelUnderMouse(Point mousePoint, int eps)
         {
             int minDistance = int.MaxValue;
             DataGraphChannel channelUnderMouse = null;
@@ -1148,7 +1147,7 @@ namespace FenreLin.BData
                 if (!c.ChannelInfo.Enabled) 
                     continue;
                 
-                int d = this.DataRegion.DistanceFromChannel(m_MousePoint, c);
+                int d = this.DataRegion.DistanceFromChannel(mousePoint, c);
                 
                 if(d < 0)
                     d = -d;
@@ -1306,7 +1305,7 @@ namespace FenreLin.BData
                 {
                     if (this.Thresholds != null && Thresholds.Contain(m_MousePoint))
                     {
-                        paintGraph.Cursor = Cursors.NoMoveVert;
+                        panelGraph.Cursor = Cursors.NoMoveVert;
                         m_ToolTip.Active = false;
                     }
                     else if (this.DataRegion != null && this.DataRegion.Rectangle.Contains(m_MousePoint))
@@ -1314,7 +1313,7 @@ namespace FenreLin.BData
                         DataGraphChannel channelUnderMouse = ChannelUnderMouse(m_MousePoint, 2);
                         if (channelUnderMouse != null)
                         {
-                            paintGraph.Cursor = Cursors.Default;
+                            panelGraph.Cursor = Cursors.Default;
                             DateTime dateTime = this.DataRegion.PixelToDateTime(m_MousePoint.X);
                             string displayedEvent = "";
                             if (OnMouseOnChannel != null)
@@ -1324,11 +1323,11 @@ namespace FenreLin.BData
                                 
                             if (displayedEvent != null && displayedEvent != "")
                             {
-                                m_ToolTip.SetToolTip(paintGraph, displayedEvent);
+                                m_ToolTip.SetToolTip(panelGraph, displayedEvent);
                                 m_ToolTip.Active = true;
                             }
 
-                            paintGraph.Cursor = Cursors.Default;
+                            panelGraph.Cursor = Cursors.Default;
                         }
                         else
                         {
@@ -1338,20 +1337,20 @@ namespace FenreLin.BData
                                 switch (m_MovingMode)
                                 {
                                     case MovingMode.Glass:
-                                        paintGraph.Cursor = m_CursorLapka;
+                                        panelGraph.Cursor = m_CursorLapka;
                                         break;
                                     case MovingMode.Data:
-                                        paintGraph.Cursor = Cursors.SizeAll;
+                                        panelGraph.Cursor = Cursors.SizeAll;
                                         break;
                                 }
                             }
                             else
-                                paintGraph.Cursor = Cursors.Default;
+                                panelGraph.Cursor = Cursors.Default;
                         }
                     }
                     else
                     {
-                        paintGraph.Cursor = Cursors.Default;
+                        panelGraph.Cursor = Cursors.Default;
                         m_ToolTip.Active = false;
                     }
                     
@@ -1431,7 +1430,7 @@ namespace FenreLin.BData
         {
             this.SetZoom(2.0, false);
         }
-        private void menuItem5x_Click(object sender, System.EventArgs e)
+        private void menuItemZoom5x_Click(object sender, System.EventArgs e)
         {
             this.SetZoom(5.0, false);
         }
@@ -1545,7 +1544,7 @@ namespace FenreLin.BData
             double minVal = GetMinDataValue();
             double maxVal = GetMaxDataValue();
 
-            if (maxVal - minVal <= 5e-323) return;
+            if (maxVal - minVal <= 10 * Double.Epsilon) return;
 
             combineScale.MinValue = minVal < 0 ? minVal * 1.1 : minVal * 0.9;
             combineScale.MaxValue = maxVal > 0 ? maxVal * 1.1 : maxVal * 0.9;
@@ -1607,10 +1606,10 @@ namespace FenreLin.BData
                 string settingFileName = Path.ChangeExtension(navigator.Reader.FilePath, ".settings");
                 if (File.Exists(settingFileName))
                 {
-                    ExplorerDlg m_Explorer = new ExplorerDlg();
-                    m_Explorer.Open(settingFileName);
-                    m_Explorer.ShowDialog(this);
-                    m_Explorer.Dispose();
+                    ExplorerDlg explorerDlg = new ExplorerDlg();
+                    explorerDlg.Open(settingFileName);
+                    explorerDlg.ShowDialog(this);
+                    explorerDlg.Dispose();
                 }
                 else MessageBox.Show("No setting file found.");
             }
@@ -1891,7 +1890,7 @@ namespace FenreLin.BData
             this.menuItem6 = new System.Windows.Forms.MenuItem();
             this.menuItemInfo = new System.Windows.Forms.MenuItem();
             this.m_ToolTip = new System.Windows.Forms.ToolTip(this.components);
-            this.paintGraph = new System.Windows.Forms.Panel();
+            this.panelGraph = new System.Windows.Forms.Panel();
             this.contextMenuTitle = new System.Windows.Forms.ContextMenu();
             this.menuItemTitle_Toolbar = new System.Windows.Forms.MenuItem();
             this.menuItemTitle_Remove = new System.Windows.Forms.MenuItem();
@@ -1970,7 +1969,7 @@ namespace FenreLin.BData
             // 
             this.menuItemZoom5x.Index = 5;
             this.menuItemZoom5x.Text = "Zoom 5x";
-            this.menuItemZoom5x.Click += new System.EventHandler(this.menuItem5x_Click);
+            this.menuItemZoom5x.Click += new System.EventHandler(this.menuItemZoom5x_Click);
             // 
             // menuItemZoomDefault
             // 
@@ -2170,22 +2169,22 @@ namespace FenreLin.BData
             this.menuItemInfo.Text = "Info...";
             this.menuItemInfo.Click += new System.EventHandler(this.menuItemInfo_Click);
             // 
-            // paintGraph
+            // panelGraph
             // 
-            this.paintGraph.BackColor = System.Drawing.SystemColors.Info;
-            this.paintGraph.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.paintGraph.Location = new System.Drawing.Point(0, 0);
-            this.paintGraph.Name = "PanelGraph";
-            this.paintGraph.Size = new System.Drawing.Size(413, 263);
-            this.paintGraph.TabIndex = 2;
-            this.m_ToolTip.SetToolTip(this.paintGraph, "I am on Panel");
-            this.paintGraph.DoubleClick += new System.EventHandler(this.PanelGraph_DoubleClick);
-            this.paintGraph.Click += new System.EventHandler(this.PanelGraph_Click);
-            this.paintGraph.MouseDown += new System.Windows.Forms.MouseEventHandler(this.PanelGraph_MouseDown);
-            this.paintGraph.MouseMove += new System.Windows.Forms.MouseEventHandler(this.PanelGraph_MouseMove);
-            this.paintGraph.Resize += new System.EventHandler(this.PanelGraph_Resize);
-            this.paintGraph.Paint += new System.Windows.Forms.PaintEventHandler(this.PanelGraph_Paint);
-            this.paintGraph.MouseUp += new System.Windows.Forms.MouseEventHandler(this.PanelGraph_MouseUp);
+            this.panelGraph.BackColor = System.Drawing.SystemColors.Info;
+            this.panelGraph.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.panelGraph.Location = new System.Drawing.Point(0, 0);
+            this.panelGraph.Name = "PanelGraph";
+            this.panelGraph.Size = new System.Drawing.Size(413, 263);
+            this.panelGraph.TabIndex = 2;
+            this.m_ToolTip.SetToolTip(this.panelGraph, "I am on Panel");
+            this.panelGraph.DoubleClick += new System.EventHandler(this.PanelGraph_DoubleClick);
+            this.panelGraph.Click += new System.EventHandler(this.PanelGraph_Click);
+            this.panelGraph.MouseDown += new System.Windows.Forms.MouseEventHandler(this.PanelGraph_MouseDown);
+            this.panelGraph.MouseMove += new System.Windows.Forms.MouseEventHandler(this.PanelGraph_MouseMove);
+            this.panelGraph.Resize += new System.EventHandler(this.PanelGraph_Resize);
+            this.panelGraph.Paint += new System.Windows.Forms.PaintEventHandler(this.PanelGraph_Paint);
+            this.panelGraph.MouseUp += new System.Windows.Forms.MouseEventHandler(this.PanelGraph_MouseUp);
             // 
             // contextMenuTitle
             // 
@@ -2236,7 +2235,7 @@ namespace FenreLin.BData
             // 
             // splitContainer_LabelsAndGraph.Panel2
             // 
-            this.splitContainer_LabelsAndGraph.Panel2.Controls.Add(this.paintGraph);
+            this.splitContainer_LabelsAndGraph.Panel2.Controls.Add(this.panelGraph);
             this.splitContainer_LabelsAndGraph.Panel2MinSize = 0;
             this.splitContainer_LabelsAndGraph.Size = new System.Drawing.Size(517, 263);
             this.splitContainer_LabelsAndGraph.SplitterDistance = 100;
@@ -2449,7 +2448,7 @@ namespace FenreLin.BData
             set
             {
                 m_ToolTip.Active = false;
-                m_ToolTip.SetToolTip(paintGraph, value);
+                m_ToolTip.SetToolTip(panelGraph, value);
                 m_ToolTip.Active = true;
             }
         }
@@ -2497,7 +2496,7 @@ namespace FenreLin.BData
         {
             get
             {
-                return Graphics.FromHwnd(paintGraph.Handle);
+                return Graphics.FromHwnd(panelGraph.Handle);
             }
         }
         
@@ -2602,7 +2601,7 @@ namespace FenreLin.BData
                     || m_DataGraphChannels.Count == 0)
                     return;
                 
-                short[] channels = (short[]) value;
+                short[] channels = value;
                 
                 Array.Sort(channels);
 
@@ -2610,7 +2609,7 @@ namespace FenreLin.BData
                 for (int i = 0; i < m_DataGraphChannels.Count; i++)
                 {
                     m_DataGraphChannels[i].ChannelInfo.Enabled = false;
-                    if (k < channels.Length && i >= channels[k] && i == channels[k])
+                    if (k < channels.Length && i == channels[k])
                     {
                         m_DataGraphChannels[i].ChannelInfo.Enabled = true;
                         k++;
@@ -2711,7 +2710,7 @@ namespace FenreLin.BData
         {
             get
             {
-                return paintGraph;
+                return panelGraph;
             }
         }
         public TimeLineControl TimeLineControl
@@ -2832,7 +2831,7 @@ namespace FenreLin.BData
         private System.Windows.Forms.MenuItem menuItem6;
         private System.Windows.Forms.MenuItem menuItemInfo;
         internal System.Windows.Forms.SplitContainer splitContainer_LabelsAndGraph;
-        private System.Windows.Forms.Panel paintGraph;
+        private System.Windows.Forms.Panel panelGraph;
         private System.Windows.Forms.MenuItem menuItemTitle_Remove;
         private System.Windows.Forms.MenuItem menuItemFontSize;
         private System.Windows.Forms.MenuItem menuItemFontSize_Small;
