@@ -229,7 +229,7 @@ namespace FenreLin.BData
         /// The string argument is not forwarded. Subscribers always receive the command
         /// "Calculate", and nothing happens if none is attached.
         /// </summary>
-        public void CalculatorMenu_Clicked(Calculator calculator, string s)
+        public void CalculatorMenu_Clicked(Calculator calculator, string command)
         {
             if (OnMenuClick != null)
                 OnMenuClick(calculator, "Calculate");

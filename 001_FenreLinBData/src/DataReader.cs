@@ -152,9 +152,7 @@ namespace FenreLin.BData
                 // writing it.
                 fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 fileLength = fs.Length;
-                StreamReader sr = new StreamReader(fs);
-
-                return sr;
+                return new StreamReader(fs);
             }
             catch( Exception e )
             {
@@ -338,9 +336,9 @@ namespace FenreLin.BData
                 }
                 catch
                 {
-                    int sampleInfo = e.text.IndexOf("Sample: ", StringComparison.OrdinalIgnoreCase);
-                    if (sampleInfo != -1)
-                        gap = Double.Parse(e.text.Substring(sampleInfo + "Sample: ".Length).Split(' ')[0]);
+                    int sampleIndex = e.text.IndexOf("Sample: ", StringComparison.OrdinalIgnoreCase);
+                    if (sampleIndex != -1)
+                        gap = Double.Parse(e.text.Substring(sampleIndex + "Sample: ".Length).Split(' ')[0]);
                 }
 
                 // The break event marks where recording resumed, so the gap ends at e.DateTime.
@@ -527,7 +525,7 @@ namespace FenreLin.BData
 
         #endregion
 
-        #region INavigation Members
+        #region INavigate Members
 
         public void GetPositionAndSize(out long position, out long length)
         {

@@ -42,7 +42,7 @@ namespace FenreLin.BData
     /// Separate gives each channel its own row; Combine overlays them.
     /// </summary>
     public enum GraphViewMode { SeparateChannels, CombineChannels }
-    public delegate void InstantAnalyzerEventHandler(Calculator calculator, string s);           // decision block callback
+    public delegate void InstantAnalyzerEventHandler(Calculator calculator, string command);           // decision block callback
     /// <summary>
     /// Receives the path of the opened file.
     /// </summary>

@@ -561,7 +561,7 @@ namespace FenreLin.BData
             m_EventsFilteringSuspended = true;
 
             foreach (ListViewItem item in listView_EventsFilter.Items)
-                item.Checked = item.Selected ? true : false;
+                item.Checked = item.Selected;
 
             m_EventsFilteringSuspended = false;
             UpdateEventTypes();
@@ -572,7 +572,7 @@ namespace FenreLin.BData
             m_EventsFilteringSuspended = true;
 
             foreach (ListViewItem item in listView_EventsFilter.Items)
-                item.Checked = item.Selected ? false : true;
+                item.Checked = !item.Selected;
 
             m_EventsFilteringSuspended = false;
             UpdateEventTypes();

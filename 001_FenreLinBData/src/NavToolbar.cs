@@ -440,8 +440,8 @@ namespace FenreLin.BData
 			// Map a mouse x position to a scan index. The tracker centre covers Width -
 			// TrackerSize pixels, so pos is offset by half the tracker. Example: Width 176,
 			// TrackerSize 8, pos 90 gives (90-4)/168 = 0.512 of the recording.
-			double x = (pos - ctb.TrackerSize / 2) / (double)(ctb.Width - ctb.TrackerSize);
-			scan = (long)(x * m_Navigator.Reader.SizeInScans());
+			double fraction = (pos - ctb.TrackerSize / 2) / (double)(ctb.Width - ctb.TrackerSize);
+			scan = (long)(fraction * m_Navigator.Reader.SizeInScans());
 			// Positions left of the tracker's centre range give a negative fraction, and positions
 			// right of it give a scan past the end, so the result is clamped to 0 ..
 			// SizeInScans()-1.

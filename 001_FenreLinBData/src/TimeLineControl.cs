@@ -61,8 +61,8 @@ namespace FenreLin.BData
             // About 1/140 of the screen width, then set to the even number at or below it minus
             // one, so Width/2 names a single centre column. For 1920 pixels: 1920/140 = 13, then
             // 12 - 1 = 11. For 1280 pixels: 9 becomes 7.
-            m_Width = (int)((double)rect.Width / 140.0);
-            m_Width = (int)(m_Width / 2) * (int)2 - 1;
+            m_Width = (int)(rect.Width / 140.0);
+            m_Width = m_Width / 2 * 2 - 1;
 
             m_TimeLineRectangle = new Rectangle();
             m_Path = new GraphicsPath();
@@ -318,11 +318,11 @@ namespace FenreLin.BData
         public string DateTimeToString(DateTime dateTime)
         {
             // Milliseconds are added only for a master sample rate above 100.
-            string s = "yyyy/MM/dd HH:mm:ss";
+            string format = "yyyy/MM/dd HH:mm:ss";
             if (m_DataGraph.DataBufferT.Clock.MasterSampleRate > 100.0)
-                s =            "yyyy/MM/dd HH:mm:ss.fff";
+                format = "yyyy/MM/dd HH:mm:ss.fff";
 
-            string timeString = dateTime.ToString(s);
+            string timeString = dateTime.ToString(format);
 
             // Day 1 is the calendar date of the recording start, counted from its midnight and not
             // from the start time. With a start at 22:00, a mark at 01:00 the next day is 3 hours
@@ -407,11 +407,11 @@ namespace FenreLin.BData
 
                     m_DragControl.Opacity = 1;
 
-                    Color cc = m_DataGraph.DataRegion.BackColor;
+                    Color backColor = m_DataGraph.DataRegion.BackColor;
 
                     // The drag image repeats the marker's path and colour on the data region's
                     // background colour.
-                    m_DragControl.CreateImageFromPath(m_Image.Width, m_Image.Height, cc, m_Color, m_Path);
+                    m_DragControl.CreateImageFromPath(m_Image.Width, m_Image.Height, backColor, m_Color, m_Path);
 
                     m_DragControl.Location = m_DataGraph.GraphPanel.PointToScreen(m_TimeLineRectangle.Location);
 
@@ -546,7 +546,7 @@ namespace FenreLin.BData
         {
             // The rectangle is centred on TimeLinePixelX and spans the data region's height. With
             // width 11 it starts 5 pixels left of it.
-            m_TimeLineRectangle.Location = new Point(m_DataGraph.TimeLinePixelX - (int)(m_Width/2), m_DataGraph.DataRegion.Location.Y);
+            m_TimeLineRectangle.Location = new Point(m_DataGraph.TimeLinePixelX - m_Width/2, m_DataGraph.DataRegion.Location.Y);
             m_TimeLineRectangle.Size = new Size(m_Width, m_DataGraph.DataRegion.Size.Height);
 
             // A new bitmap is made on every call, so the image always matches the current height.
@@ -562,14 +562,14 @@ namespace FenreLin.BData
             // line, and an upward triangle at the bottom. With width 11 and height 400, the top
             // tip is at (5, 11), the line runs at x = 5 from y 10 to 390, and the bottom tip is at
             // (5, 389).
-            Point[] points = {  new Point(0, 0),
+            Point[] topTriangle = {  new Point(0, 0),
                                 new Point(m_Width, 0), 
                                 new Point(m_Width/2, m_Width),
                                 new Point(0, 0)};
             
             int y = m_Image.Size.Height;
 
-            Point[] points2 = { new Point(0, y),
+            Point[] bottomTriangle = { new Point(0, y),
                                 new Point(m_Width, y), 
                                 new Point(m_Width/2, y-m_Width),
                                 new Point(0,  y)};
@@ -579,9 +579,9 @@ namespace FenreLin.BData
             // grab.
             m_Path.Reset();
 
-            m_Path.AddPolygon(points);
+            m_Path.AddPolygon(topTriangle);
             m_Path.AddLine(new Point(m_Width/2, 10), new Point(m_Width/2, y-10));
-            m_Path.AddPolygon(points2);
+            m_Path.AddPolygon(bottomTriangle);
          
             using (SolidBrush brush = new SolidBrush(m_Color))
                 graphics.FillPath(brush, m_Path);

@@ -882,8 +882,7 @@ namespace FenreLin.BData
 
         public override string ToString()
         {
-            string str = text != null ? text : type;
-            return str;
+            return text != null ? text : type;
         }
 
         public string ToStringWithDateTime(DateTimeToStringDelegate DateTimeToString)
@@ -1317,11 +1316,9 @@ namespace FenreLin.BData
             }
         }
 
-        private void m_CalculatorsContainer_OnMenuClick(Calculator calculator, string s) // <-- "Calculate"
+        private void m_CalculatorsContainer_OnMenuClick(Calculator calculator, string command) // <-- "Calculate"
         {
-            // The cast requires the navigator buffer to be a DataBufferT; any other buffer type
-            // throws InvalidCastException.
-            DataBufferT dataBuffer = (DataBufferT)Navigator.Reader.Buffer;
+            DataBufferT dataBuffer = Navigator.Reader.Buffer;
 
             DateTime timelineTime = dataBuffer.TimeLineDateTime;
             long navigatorScan = dataBuffer.TimeLineScan;
@@ -1358,7 +1355,7 @@ namespace FenreLin.BData
             {
                 // A single calculator reacts only to "Calculate"; any other string still reaches
                 // the refresh below.
-                switch (s)
+                switch (command)
                 {
                     case "Calculate":
                         calculator.Initialize(scansToBeProcessed, sampleRate, dataChannelInfos);
