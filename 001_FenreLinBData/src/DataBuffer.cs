@@ -421,16 +421,16 @@ namespace FenreLin.BData
 		{
 			// Output is interleaved by scan in the order of the given channel list,
 			// sizeInScans*channels.Count items.
-			object[] dafa = new object[sizeInScans * channels.Count];
+			object[] data = new object[sizeInScans * channels.Count];
 			for (int i = 0; i < sizeInScans; i++)
 			{
 				for (int ich = 0; ich < channels.Count; ich++)
 				{
 					DataChannel dch = channels[ich];
-					dafa[i * channels.Count + ich] = dch.GetData(startScan + i);
+					data[i * channels.Count + ich] = dch.GetData(startScan + i);
 				}
 			}
-			return dafa;
+			return data;
 		}		
 		#endregion
 

@@ -267,10 +267,10 @@ namespace FenreLin.BData
 
 				 // If the target lies more than one buffer ahead, the reader first jumps so that
 				 // only the last buffer-length is read.
-				 long x = (sizeInScans - m_Reader.Buffer.SizeInScans);
-				 if (x > 0)								// destination is too far for one read operartion 
+				 long scansBeyondBuffer = (sizeInScans - m_Reader.Buffer.SizeInScans);
+				 if (scansBeyondBuffer > 0)								// destination is too far for one read operartion 
 				 {										// we need to read file in two times
-					 if (!m_Reader.Goto(m_Reader.Clock.CurrentScan + x)) 
+					 if (!m_Reader.Goto(m_Reader.Clock.CurrentScan + scansBeyondBuffer)) 
 						return false;
 
 					 sizeInScans = m_Reader.Buffer.SizeInScans;
@@ -281,9 +281,7 @@ namespace FenreLin.BData
 			 }
 			 else if (timeLineExamScanToGo < timeLineExamScanCurrent)	//moving left
 			 {
-				 long timeLineExamScanToGoBuff = timeLineExamScanToGo;
-
-				 long sizeInScans = (timeLineExamScanToGoBuff - m_Reader.Buffer.TimeLineScan);
+				 long sizeInScans = (timeLineExamScanToGo - m_Reader.Buffer.TimeLineScan);
 
 				 // Nothing is read when the destination already matches the current buffer start.
 				 if (sizeInScans + m_Reader.Buffer.SizeInScans == m_Reader.Clock.CurrentScan)
@@ -475,9 +473,9 @@ namespace FenreLin.BData
 			 }
 			 else
 			 {
-				 long temp = m_Reader.Clock.CurrentScan  - (scansToMoveLeft + scansToRead);
+				 long scansStartOffset = m_Reader.Clock.CurrentScan  - (scansToMoveLeft + scansToRead);
 				 scanToGo = 0;
-				 scansToRead += temp;
+				 scansToRead += scansStartOffset;
 				 if (scansToRead < m_Reader.Buffer.DataBufferView.SizeInScans - m_Reader.Buffer.DataBufferView.BeginTimeLineScan)
 					 scansToRead = m_Reader.Buffer.DataBufferView.SizeInScans - m_Reader.Buffer.DataBufferView.BeginTimeLineScan;
 

@@ -167,9 +167,7 @@ namespace FenreLin.BData
             double bottomMin = m_DataGraph.CombineScale.MinValue;
 
 			//Invert the y direction and flip it so low numbers mean high values
-			double pixel = Rectangle.Bottom - ((val - bottomMin) / (topMax - bottomMin)) * Rectangle.Height;	
-
-			return pixel;
+			return Rectangle.Bottom - ((val - bottomMin) / (topMax - bottomMin)) * Rectangle.Height;
 		}
 
 		/// <summary>
@@ -270,7 +268,7 @@ namespace FenreLin.BData
             // Rect.Left should be same as DataGraph.DataBufferView.FromScan (could differ by 1)
             XPixel += (int)(((bufferScan - (double)m_DataGraph.DataBufferView.FromScan) / (double)(m_DataGraph.DataBufferView.SizeInScans - 1)) * Rectangle.Width);
 
-            double dataVal = (double)graphChannel.Channel.GetDataInterpolated(bufferScan);
+            double dataVal = graphChannel.Channel.GetDataInterpolated(bufferScan);
             int YPixel;
 
             // Find the corresponding y pixel

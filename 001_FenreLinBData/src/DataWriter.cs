@@ -18,7 +18,7 @@ namespace FenreLin.BData
 		/// Each value gets a leading space or a minus sign and a fixed-width mantissa and exponent,
 		/// so every number renders at the same width and every scan line has the same length.
 		/// </summary>
-		static string s_dataFormaString = " 0.000000000000000E+000;-0.000000000000000E+000";
+		static string s_dataFormatString = " 0.000000000000000E+000;-0.000000000000000E+000";
 
 		//--------------------
 		// DataFormatInfo
@@ -238,7 +238,7 @@ namespace FenreLin.BData
 					}
 
 					dblValue = Convert.ToDouble(data[dataIndex]);
-					text += dblValue.ToString(s_dataFormaString, System.Globalization.CultureInfo.InvariantCulture);
+					text += dblValue.ToString(s_dataFormatString, System.Globalization.CultureInfo.InvariantCulture);
 
 					dataIndex++;
 				}

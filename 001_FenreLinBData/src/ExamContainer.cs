@@ -399,10 +399,10 @@ namespace FenreLin.BData
 				for( newItemIndex = 0; newItemIndex < m_itemsList.Count;
 					newItemIndex++ )
 				{
-					ExamComponent temp = m_itemsList[newItemIndex];
-					if( temp.GraphScreenLocation.Y <= screenLocation.Y )
-						if( screenLocation.Y <= temp.GraphScreenLocation.Y +
-							temp.ComponentContainer.Size.Height )
+					ExamComponent item = m_itemsList[newItemIndex];
+					if( item.GraphScreenLocation.Y <= screenLocation.Y )
+						if( screenLocation.Y <= item.GraphScreenLocation.Y +
+							item.ComponentContainer.Size.Height )
 							break;
 				}
 				if( origItemDirection == ElementsAlignment.Above )
@@ -498,14 +498,14 @@ namespace FenreLin.BData
 			SetupLayout();
 		}
 
-		private void AddFilesToContainer( string[] s )
+		private void AddFilesToContainer( string[] paths )
 		{
 			// A single web address goes through CreateFromFile; every other path uses
 			// CreateFromInfoFile.
-			if( s.Length == 1 && DataReader.IsWebFile( s[0] ) )
+			if( paths.Length == 1 && DataReader.IsWebFile( paths[0] ) )
 			{
 				// One web url
-				ExamComponent examComponent = ExamComponent.CreateFromFile( s[ 0 ] );
+				ExamComponent examComponent = ExamComponent.CreateFromFile( paths[ 0 ] );
 				if( examComponent == null )
 					return;
 				AddExamComponent( examComponent );
@@ -514,13 +514,13 @@ namespace FenreLin.BData
 
 			// Paths that are neither folders nor readable exams are skipped, since a null result
 			// is ignored.
-			for( int i = 0; i < s.Length; i++ )
+			for( int i = 0; i < paths.Length; i++ )
 			{
-				if( Directory.Exists( s[i] ) )
+				if( Directory.Exists( paths[i] ) )
 				{
 					// its a directory, recurse
-					string[] files = Directory.GetFiles( s[i] );
-					string[] dirs = Directory.GetDirectories( s[i] );
+					string[] files = Directory.GetFiles( paths[i] );
+					string[] dirs = Directory.GetDirectories( paths[i] );
 					string[] combinedFileArray = new string[files.Length + dirs.Length];
 					files.CopyTo( combinedFileArray, 0 );
 					dirs.CopyTo( combinedFileArray, files.Length );
@@ -530,7 +530,7 @@ namespace FenreLin.BData
 
 				// Unlike AddExamComponent, this path neither calls SetupLayout nor toggles
 				// visibility; the drop handler does both once at the end.
-				ExamComponent examComponent = ExamComponent.ExamComponentCreator.CreateFromInfoFile( s[i] );
+				ExamComponent examComponent = ExamComponent.ExamComponentCreator.CreateFromInfoFile( paths[i] );
 				if( examComponent != null )
 				{
 					AddExamComponentToItems( examComponent );

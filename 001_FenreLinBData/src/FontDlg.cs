@@ -25,7 +25,7 @@ namespace FenreLin.BData
 		private System.Windows.Forms.CheckBox checkBoxXAxis;
 		private System.Windows.Forms.CheckBox checkBoxYAxis;
 		private System.Windows.Forms.CheckBox checkBoxAll;
-		private System.Windows.Forms.CheckBox checkBoxChannelNamess;
+		private System.Windows.Forms.CheckBox checkBoxChannelNames;
 		private System.Windows.Forms.Button buttonCancel;
 		private System.Windows.Forms.CheckBox checkBoxEvents;
 		private System.Windows.Forms.ComboBox comboBoxSize;
@@ -87,7 +87,7 @@ namespace FenreLin.BData
 			this.checkBoxXAxis = new System.Windows.Forms.CheckBox();
 			this.checkBoxYAxis = new System.Windows.Forms.CheckBox();
 			this.checkBoxAll = new System.Windows.Forms.CheckBox();
-			this.checkBoxChannelNamess = new System.Windows.Forms.CheckBox();
+			this.checkBoxChannelNames = new System.Windows.Forms.CheckBox();
 			this.buttonDone = new System.Windows.Forms.Button();
 			this.buttonCancel = new System.Windows.Forms.Button();
 			this.checkBoxEvents = new System.Windows.Forms.CheckBox();
@@ -140,14 +140,14 @@ namespace FenreLin.BData
 			this.checkBoxAll.Text = "All";
 			this.checkBoxAll.CheckedChanged += new System.EventHandler(this.checkBoxAll_CheckedChanged);
 			// 
-			// checkBoxChannelNamess
+			// checkBoxChannelNames
 			// 
-			this.checkBoxChannelNamess.Location = new System.Drawing.Point(80, 176);
-			this.checkBoxChannelNamess.Name = "checkBoxChannelNamess";
-			this.checkBoxChannelNamess.TabIndex = 4;
-			this.checkBoxChannelNamess.Tag = "ChannelNames";
-			this.checkBoxChannelNamess.Text = "Channel names";
-			this.checkBoxChannelNamess.CheckedChanged += new System.EventHandler(this.checkBox_CheckedChanged);
+			this.checkBoxChannelNames.Location = new System.Drawing.Point(80, 176);
+			this.checkBoxChannelNames.Name = "checkBoxChannelNames";
+			this.checkBoxChannelNames.TabIndex = 4;
+			this.checkBoxChannelNames.Tag = "ChannelNames";
+			this.checkBoxChannelNames.Text = "Channel names";
+			this.checkBoxChannelNames.CheckedChanged += new System.EventHandler(this.checkBox_CheckedChanged);
 			// 
 			// buttonDone
 			// 
@@ -278,7 +278,7 @@ namespace FenreLin.BData
 			this.Controls.Add(this.checkBoxEvents);
 			this.Controls.Add(this.buttonCancel);
 			this.Controls.Add(this.buttonDone);
-			this.Controls.Add(this.checkBoxChannelNamess);
+			this.Controls.Add(this.checkBoxChannelNames);
 			this.Controls.Add(this.checkBoxAll);
 			this.Controls.Add(this.checkBoxYAxis);
 			this.Controls.Add(this.checkBoxXAxis);
@@ -339,11 +339,11 @@ namespace FenreLin.BData
 						if( cb.Checked == true ) 
 						{
 							strCtrlName = (string)cb.Tag;
-							Font	tmpFont = m_DataGraph.GetFont(strCtrlName);
+							Font	currentFont = m_DataGraph.GetFont(strCtrlName);
 							// Size items are whole numbers, e.g. "12" gives 12f.
-							float	size = (comboBoxSize.SelectedItem==null)? tmpFont.Size : float.Parse(comboBoxSize.SelectedItem.ToString());
-							string	style = (comboBoxStyle.SelectedItem==null)? tmpFont.Style.ToString() : comboBoxStyle.SelectedItem.ToString();
-							string	family = (comboBoxFont.SelectedItem==null)? tmpFont.FontFamily.Name : comboBoxFont.SelectedItem.ToString();
+							float	size = (comboBoxSize.SelectedItem==null)? currentFont.Size : float.Parse(comboBoxSize.SelectedItem.ToString());
+							string	style = (comboBoxStyle.SelectedItem==null)? currentFont.Style.ToString() : comboBoxStyle.SelectedItem.ToString();
+							string	family = (comboBoxFont.SelectedItem==null)? currentFont.FontFamily.Name : comboBoxFont.SelectedItem.ToString();
 							FontStyle	eFontStyle = FontStyle.Regular;
 							// FontStyle.ToString yields "Bold, Italic" for the combined flags,
 							// hence the second label. Any other style, such as Underline, becomes

@@ -316,7 +316,7 @@ namespace FenreLin.BData
 			foreach(DataGraphChannel channel in m_DataGraphHelper.Channels)
 			{
 				// Each of these also clears the selection so the next action starts from none.
-				channel.ChannelInfo.Enabled = channel.Channel.ChannelInfo.Selected ? false : true;
+				channel.ChannelInfo.Enabled = !channel.Channel.ChannelInfo.Selected;
 				channel.Channel.ChannelInfo.Selected = false;
 			}
 			m_DataGraphHelper.InvokeDrawData();
@@ -326,7 +326,7 @@ namespace FenreLin.BData
 		{
 			foreach(DataGraphChannel channel in m_DataGraphHelper.Channels)
 			{
-				channel.ChannelInfo.Enabled = channel.Channel.ChannelInfo.Selected ? true : false;
+				channel.ChannelInfo.Enabled = channel.Channel.ChannelInfo.Selected;
 				channel.Channel.ChannelInfo.Selected = false;
 			}
 			m_DataGraphHelper.InvokeDrawData();
@@ -396,8 +396,7 @@ namespace FenreLin.BData
 			{
 			    try
 				{
-					DrawDataDelegate theDrawDataDelegate = new DrawDataDelegate(this.DrawLabels);
-			        m_Panel.Invoke(theDrawDataDelegate);
+					m_Panel.Invoke(new DrawDataDelegate(this.DrawLabels));
 				}
 			    catch(Exception ex)
 				{

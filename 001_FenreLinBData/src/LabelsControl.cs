@@ -382,7 +382,7 @@ namespace FenreLin.BData
 
 			// configure labels width
 
-			adjustWidthToolStripMenuItem.Enabled = (m_DataGraphHelper.CurrentLabelsWidth == Labels.GetMaxWidthInPixels()) ? false : true;
+			adjustWidthToolStripMenuItem.Enabled = m_DataGraphHelper.CurrentLabelsWidth != Labels.GetMaxWidthInPixels();
 		}
 
 		//--------------------

@@ -543,7 +543,7 @@ namespace FenreLin.BData
         {
             // Derived classes must call this themselves, because the base FeedData never advances
             // the scan. For example, CurrentScan 1000 plus a 256-scan epoch gives 1256.
-            Clock.CurrentScan += (uint)numberOfScans;
+            Clock.CurrentScan += numberOfScans;
         }
     }
 }
