@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace FenreLin.BData
 {
 	/// <summary>
-	/// Summary description for ActionInformation.
+	/// Summary description for Action.
 	/// </summary>
 	public class Action
 	{

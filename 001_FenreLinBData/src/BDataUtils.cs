@@ -35,9 +35,9 @@ namespace FenreLin.BData
 
             // Equal share after the splitters, e.g. 3 graphs in a 308-pixel owner: (308 - 2*4) / 3
             // = 100. In Horz style "height" holds a width.
-            int splittersCount = (graphs.Length - 1) * 4;
+            int splittersWidth = (graphs.Length - 1) * 4;
             int totHeight = (style == LayoutStyle.Horz) ? owner.Width : owner.Height;
-            int height = (totHeight - splittersCount) / graphs.Length;
+            int height = (totHeight - splittersWidth) / graphs.Length;
 
             // The first graph is special
             //
@@ -54,7 +54,7 @@ namespace FenreLin.BData
                 // Add splitter
                 //
                 Splitter splitter = new Splitter();
-                // 4 matches the per-splitter allowance in splittersCount.
+                // 4 matches the per-splitter allowance in splittersWidth.
                 splitter.Width = 4;
                 splitter.BackColor = System.Drawing.SystemColors.Control;
                 // Docked to the same side as the graph added after it, so it lands between that
@@ -173,8 +173,7 @@ namespace FenreLin.BData
                     break;
 
             }
-            Font ret = new Font(prototype.FontFamily, emSize);
-            return ret;
+            return new Font(prototype.FontFamily, emSize);
         }
 
         /// <summary>
@@ -205,8 +204,8 @@ namespace FenreLin.BData
                 byte[] bytes = new byte[512];
                 stream.Read(bytes, 0, 512);
                 stream.Close();
-                ASCIIEncoding gb = new ASCIIEncoding();
-                urlName = gb.GetString(bytes);
+                ASCIIEncoding encoding = new ASCIIEncoding();
+                urlName = encoding.GetString(bytes);
                 // The zero-filled tail of the buffer decodes as NUL characters, which are stripped
                 // here.
                 urlName = urlName.Trim(new Char[] { (char)0 });

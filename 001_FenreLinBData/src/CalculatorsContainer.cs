@@ -42,23 +42,23 @@ namespace FenreLin.BData
             set
             {
                 m_CurrentDataGraph = value;
-                DataGraph dg;
-                bool visible;
+                DataGraph otherGraph;
+                bool otherCollapsed;
                 Color c = Color.FromKnownColor(KnownColor.ActiveCaption);
                 if (m_CurrentDataGraph == m_DataGraph1)
                 {
-                    dg = m_DataGraph2;
-                    visible = m_SplitContainer_Datagraphs.Panel2Collapsed;
+                    otherGraph = m_DataGraph2;
+                    otherCollapsed = m_SplitContainer_Datagraphs.Panel2Collapsed;
                 }
                 else
                 {
-                    dg = m_DataGraph1;
-                    visible = m_SplitContainer_Datagraphs.Panel1Collapsed;
+                    otherGraph = m_DataGraph1;
+                    otherCollapsed = m_SplitContainer_Datagraphs.Panel1Collapsed;
                 }
-                if (visible)
+                if (otherCollapsed)
                     c = Color.FromKnownColor(KnownColor.Control);
                 m_CurrentDataGraph.Parent.Parent.BackColor = c;
-                dg.Parent.Parent.BackColor = Color.FromKnownColor(KnownColor.Control);
+                otherGraph.Parent.Parent.BackColor = Color.FromKnownColor(KnownColor.Control);
 
             }
         }
@@ -211,9 +211,9 @@ namespace FenreLin.BData
         public void AddCalculator(Calculator calculator)
         {
             m_Calculators.Add(calculator);
-            MenuItem[] mia = new MenuItem[calculator.Menu.MenuItems.Count];
+            MenuItem[] menuItems = new MenuItem[calculator.Menu.MenuItems.Count];
             for (int i = 0; i < calculator.Menu.MenuItems.Count; i++)
-                mia[i] = calculator.Menu.MenuItems[i];
+                menuItems[i] = calculator.Menu.MenuItems[i];
 
             // The separator and "Calculate all" are added only once, for the first calculator, so
             // they always come before every calculator submenu.
@@ -223,7 +223,7 @@ namespace FenreLin.BData
                 Menu.MenuItems.Add(m_MenuItemCalculateAll);
             }
 
-            Menu.MenuItems.Add(calculator.Name, mia);
+            Menu.MenuItems.Add(calculator.Name, menuItems);
         }
         /// <summary>
         /// The string argument is not forwarded. Subscribers always receive the command

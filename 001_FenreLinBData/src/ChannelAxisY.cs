@@ -39,7 +39,7 @@ namespace FenreLin.BData {
 
             int cnlCount = m_DataGraphHelper.Channels.Count;
 
-            double y     = (double)Rectangle.Top;
+            double y     = Rectangle.Top;
             // The channels split the height into cnlCount+1 equal bands; the first tick sits half
             // a band below the top, so each label is centred between two ticks.
             double yStep = (double)Rectangle.Height/(cnlCount+1); 

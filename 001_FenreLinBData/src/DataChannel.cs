@@ -185,7 +185,7 @@ namespace FenreLin.BData
 			double value1 = Convert.ToDouble(GetData(pos1));
 			double value0 = Convert.ToDouble(GetData(pos0));
 
-			return value0 + (bufferScanInterpolated - pos0)*(value1 - value0)/(1);
+			return value0 + (bufferScanInterpolated - pos0)*(value1 - value0);
 		}
 	}
 }

@@ -128,10 +128,9 @@ namespace FenreLin.BData
 			long scanElapsed = 0;
 			// Each break ends at its DateTime and started GapSeconds earlier; samples only cover
 			// time outside the gaps.
-			for(int iTimeBrake=0; iTimeBrake<this.TimeBreaks.Length; iTimeBrake++)
+			for(int iTimeBreak=0; iTimeBreak<this.TimeBreaks.Length; iTimeBreak++)
 			{
-				TimeBreak tb = TimeBreaks[iTimeBrake];
-				DateTime tbDt = tb.DateTime;
+				TimeBreak tb = TimeBreaks[iTimeBreak];
 				DateTime gapStart = tb.DateTime.AddSeconds(-tb.GapSeconds);
 				TimeSpan ts = gapStart - dt;
 				// Samples recorded between the previous resume and this gap, e.g. 10 s at 250 Hz
@@ -151,9 +150,9 @@ namespace FenreLin.BData
 		{
 			long scan = 0;
 			DateTime dt = this.StartDateTime;
-			for(int iTimeBrake=0; iTimeBrake<this.TimeBreaks.Length; iTimeBrake++)
+			for(int iTimeBreak=0; iTimeBreak<this.TimeBreaks.Length; iTimeBreak++)
 			{
-				TimeBreak tb	= TimeBreaks[iTimeBrake];
+				TimeBreak tb	= TimeBreaks[iTimeBreak];
 				DateTime tbDt	= tb.DateTime;
 				DateTime gapStart	= tb.DateTime.AddSeconds(-tb.GapSeconds);
 				if(dateTime < tbDt)
@@ -219,7 +218,7 @@ namespace FenreLin.BData
 
 		public double ScansToSeconds(long scans, double sampleRate)
 		{
-			return (double)scans / (double)sampleRate;
+			return (double)scans / sampleRate;
 		}
 
 		public DateTime GetDateTime(double examTimeSecWithBreaks)

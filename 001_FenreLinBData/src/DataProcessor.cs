@@ -56,7 +56,7 @@ namespace FenreLin.BData
 			}
 		}
 		#endregion
-		#region IDataTarget Members
+		#region INode Members
 		/// <summary>
 		/// Each FeedData overload forwards to the ProcessData for the same element type. The base
 		/// versions return false, so a subclass overrides the ones its source delivers.
