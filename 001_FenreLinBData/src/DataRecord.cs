@@ -80,7 +80,7 @@ namespace FenreLin.BData
         /// </summary>
         public override bool FeedData(object[] oneDataEpoch, uint numberOfScans)
         {
-            m_Buffer.AddData(oneDataEpoch, (long)numberOfScans);
+            m_Buffer.AddData(oneDataEpoch, numberOfScans);
 
             AdjustPosition(numberOfScans);
 
@@ -93,7 +93,7 @@ namespace FenreLin.BData
 
         public override bool FeedData(double[] oneDataEpoch, uint numberOfScans)
         {
-            m_Buffer.AddData(oneDataEpoch, (long)numberOfScans);
+            m_Buffer.AddData(oneDataEpoch, numberOfScans);
 
             AdjustPosition(numberOfScans);
 
@@ -106,7 +106,7 @@ namespace FenreLin.BData
 
         public override bool FeedData(float[] oneDataEpoch, uint numberOfScans)
         {
-            m_Buffer.AddData(oneDataEpoch, (long)numberOfScans);
+            m_Buffer.AddData(oneDataEpoch, numberOfScans);
 
             AdjustPosition(numberOfScans);
 

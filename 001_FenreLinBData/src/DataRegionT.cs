@@ -63,8 +63,7 @@ namespace FenreLin.BData
 			pixel -= this.Rectangle.Left;
 			// Adding 0.5 before the cast rounds positive values to the nearest scan. For example,
 			// 1000 scans over 500 px at offset 250 gives 250*2 + 8500 + 0.5, so 9000.
-			Int64 curScan = (Int64)(pixel * dataScanSize / this.Rectangle.Width + dataStartScan + 0.5); 
-			return curScan;
+			return (Int64)(pixel * dataScanSize / this.Rectangle.Width + dataStartScan + 0.5);
         }
 		//返回pixel距离通道图形的点数，whan return 0, 表示 pixel即在图形上
         public int DistanceFromChannel(Point pixel, DataGraphChannel graphChannel)
@@ -184,12 +183,12 @@ namespace FenreLin.BData
 			float chUp = this.Rectangle.Top+ chHeight/2 + chIndex*chHeight;
 			double yMax = channelInfo.Scale.MaxValue;//Y坐标的最大值
 			double yMin = channelInfo.Scale.MinValue;//Y坐标的最小值
-			Int64 writeIdx = m_DataGraphT.DataBufferView.SizeInScans;//当前的扫描位置
+			Int64 viewScanCount = m_DataGraphT.DataBufferView.SizeInScans;//视图中的扫描点数
 
 			// One point per scan in the view. DrawLines needs at least two points, so the view
 			// must hold two or more scans.
-			PointF[] pointsArr = new PointF[writeIdx];
-			for(int i=0; i<writeIdx; i++)
+			PointF[] pointsArr = new PointF[viewScanCount];
+			for(int i=0; i<viewScanCount; i++)
 			{
 				float yValue = Convert.ToSingle(channel.GetData(i+m_DataGraphT.DataBufferView.FromScan));//当前Y轴数值
 				// yMin maps to the band's bottom and yMax to its top. Values outside the scale
@@ -197,7 +196,7 @@ namespace FenreLin.BData
 				double yCur = chUp + chHeight -  (yValue - yMin)/(yMax - yMin) * chHeight;//当前Y坐标
 				pointsArr[i].Y = (float)yCur;
 				//X坐标轴的值
-				pointsArr[i].X = this.Rectangle.Left+ (float)i*this.Rectangle.Width/writeIdx;
+				pointsArr[i].X = this.Rectangle.Left+ (float)i*this.Rectangle.Width/viewScanCount;
 				
 			}
 			
@@ -213,16 +212,16 @@ namespace FenreLin.BData
 				return;
 			double yMax = m_DataGraphT.CombineScale.MaxValue;//Y坐标的最大值
 			double yMin = m_DataGraphT.CombineScale.MinValue;//Y坐标的最小值
-			Int64 writeIdx = m_DataGraphT.DataBufferView.SizeInScans;//当前的扫描位置
+			Int64 viewScanCount = m_DataGraphT.DataBufferView.SizeInScans;//视图中的扫描点数
 
-			PointF[] pointsArr = new PointF[writeIdx];
-			for(int i=0; i<writeIdx; i++)
+			PointF[] pointsArr = new PointF[viewScanCount];
+			for(int i=0; i<viewScanCount; i++)
 			{
 				float yValue = Convert.ToSingle(channel.GetData(i+m_DataGraphT.DataBufferView.FromScan));//当前Y轴数值
 				double yCur = Rectangle.Bottom - (yValue-yMin)/(yMax-yMin)* this.Rectangle.Height;//当前Y坐标
 				pointsArr[i].Y = (float)yCur;
 				//X坐标轴的值
-				pointsArr[i].X = this.Rectangle.Left+ (float)i*this.Rectangle.Width/writeIdx;
+				pointsArr[i].X = this.Rectangle.Left+ (float)i*this.Rectangle.Width/viewScanCount;
 			}
 			Color clrChannel = channelInfo.Color;
 			using(Pen pen = new Pen(clrChannel))
@@ -283,17 +282,17 @@ namespace FenreLin.BData
             Double dataStartScan = (Double)dataBufferT.ExamScan - dataBufferT.SizeInScans + m_DataGraphT.DataBufferView.FromScan;//开始扫描点
             double dataScanSize = m_DataGraphT.DataBufferView.SizeInScans;   //数据块扫描点大小
             //点在X轴上的点数
-            int yX;
-            yX = this.Rectangle.Left;
-            yX += (int)(((scan - dataStartScan) / dataScanSize) * this.Rectangle.Width);
+            int x;
+            x = this.Rectangle.Left;
+            x += (int)(((scan - dataStartScan) / dataScanSize) * this.Rectangle.Width);
             //转成double
             double value = Convert.ToDouble(graphChannel.Channel.GetData(dataBufferT.ExamScanToBuffer(scan)));
-            int ydown;
+            int y;
             if(m_DataGraphT.ViewMode == GraphViewMode.CombineChannels)
             {
 								double yMax = m_DataGraphT.CombineScale.MaxValue;//Y坐标的最大值
 								double yMin = m_DataGraphT.CombineScale.MinValue;//Y坐标的最小值
-								ydown = (int)(Rectangle.Bottom - (value-yMin)/(yMax-yMin)* this.Rectangle.Height);
+								y = (int)(Rectangle.Bottom - (value-yMin)/(yMax-yMin)* this.Rectangle.Height);
             }
             else
             {
@@ -303,10 +302,10 @@ namespace FenreLin.BData
                 float chUp = this.Rectangle.Top + chHeight/2 + graphChannel.Channel.Index*chHeight;
                 double yMax = graphChannel.ChannelInfo.Scale.MaxValue;//Y坐标的最大值
                 double yMin = graphChannel.ChannelInfo.Scale.MinValue;//Y坐标的最小值
-                ydown = (int)(chUp + chHeight -  (value - yMin)/(yMax - yMin) * chHeight);
+                y = (int)(chUp + chHeight -  (value - yMin)/(yMax - yMin) * chHeight);
             }
            
-            return new Point(yX, ydown);
+            return new Point(x, y);
         }
 		/// <summary>
 		/// 根据长度取得要显示的点数

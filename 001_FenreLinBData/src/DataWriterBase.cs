@@ -64,14 +64,14 @@ namespace FenreLin.BData
 			if (m_gapStartDateTime == DateTime.MinValue) return;
 			//add break
 			double totalSecondsInBreak = (Clock.ExamDateTime - m_gapStartDateTime).TotalSeconds;
-			TimeBreak tm = new TimeBreak(Clock, Clock.ExamDateTime, totalSecondsInBreak);
-			Clock.AddTimeBreak(tm);
+			TimeBreak timeBreak = new TimeBreak(Clock, Clock.ExamDateTime, totalSecondsInBreak);
+			Clock.AddTimeBreak(timeBreak);
 			// The break now covers the scans that came in while not writing, so the scan count goes
 			// back to the scans written; otherwise the paused time would be counted twice.
-			Clock.CurrentScan = Clock.DateTimeToScan(tm.DateTime);
+			Clock.CurrentScan = Clock.DateTimeToScan(timeBreak.DateTime);
 
 			//add event
-			AddEvent(tm.CreateEvent());
+			AddEvent(timeBreak.CreateEvent());
 
 			// Clears the marker so the same gap is not added twice.
 			m_gapStartDateTime = DateTime.MinValue;

@@ -193,8 +193,7 @@ namespace FenreLin.BData
 				for(int ch=0; ch<m_DataGraphHelper.Channels.Count; ch++)
 				{
 					string chLabel		= m_DataGraphHelper.ChannelLabelAtTimeLine(ch) ?? m_DataGraphHelper.Channels[ch].Channel.ChannelInfo.Name;
-					float th			= m_Graphics.MeasureString(chLabel, TextFont).Height;
-					textHeight			+= th;
+					textHeight			+= m_Graphics.MeasureString(chLabel, TextFont).Height;
 				}
 
 				return textHeight;
@@ -218,8 +217,8 @@ namespace FenreLin.BData
 				m_DataGraphHelper.LabelsControl.ButtonUp.Visible	= true;
 				m_DataGraphHelper.LabelsControl.ButtonDown.Visible	= true;
 				// Up is enabled only when scrolled; Down only while labels extend below the panel.
-				m_DataGraphHelper.LabelsControl.ButtonUp.Enabled	= (m_StartingYPos == 0.0f) ? false : true;
-				m_DataGraphHelper.LabelsControl.ButtonDown.Enabled	= (m_StartingYPos + this.GetTextHeight() < m_Panel.Height) ? false : true;
+				m_DataGraphHelper.LabelsControl.ButtonUp.Enabled	= m_StartingYPos != 0.0f;
+				m_DataGraphHelper.LabelsControl.ButtonDown.Enabled	= !(m_StartingYPos + this.GetTextHeight() < m_Panel.Height);
 			}
 			else
 			{

@@ -35,11 +35,11 @@ namespace FenreLin.BData
         {
             get
             {
-                List<MultiSplitContainer> panelsList = new List<MultiSplitContainer>();
-                panelsList.Add(this);
+                List<MultiSplitContainer> containersList = new List<MultiSplitContainer>();
+                containersList.Add(this);
                 if (!Panel2Collapsed)
-                    panelsList.AddRange(((MultiSplitContainer)Panel2.Controls[0]).ContainersList);
-                return panelsList;
+                    containersList.AddRange(((MultiSplitContainer)Panel2.Controls[0]).ContainersList);
+                return containersList;
             }
         }
 
@@ -118,8 +118,8 @@ namespace FenreLin.BData
 
             SplitterDistance = size;
 
-            MultiSplitContainer panel = (MultiSplitContainer)Panel2.Controls[0];
-            panel.SetOneItemSize(size);
+            MultiSplitContainer child = (MultiSplitContainer)Panel2.Controls[0];
+            child.SetOneItemSize(size);
         }
 
         int GetOneItemSize(int size)
@@ -144,8 +144,8 @@ namespace FenreLin.BData
                 return 1;
             }
 
-            MultiSplitContainer panel = (MultiSplitContainer)Panel2.Controls[0];
-            return panel.GetItemsCount() + 1;
+            MultiSplitContainer child = (MultiSplitContainer)Panel2.Controls[0];
+            return child.GetItemsCount() + 1;
         }
 
 

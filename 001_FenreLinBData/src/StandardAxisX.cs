@@ -30,7 +30,7 @@ namespace FenreLin.BData {
             Graphics.FillRectangle(m_BackgroundBrush,Rectangle); //заливаем фон
 
             DataGraph dataGraph = m_DataGraphHelper.DataGraph;
-            double fromValue    = (double)dataGraph.DataBufferView.StartValue;
+            double fromValue    = dataGraph.DataBufferView.StartValue;
             // The visible time span runs from the first scan to the last, so there are
             // SizeInScans-1 sample intervals; e.g. 1000 scans at 250 Hz give 3.996 s.
             double toValue      = fromValue + (double)(dataGraph.DataBufferView.SizeInScans - 1)/dataGraph.DataBufferView.DataBuffer.MasterSampleRate;

@@ -24,7 +24,7 @@ namespace FenreLin.BData {
         #region Constructor
         public TimeAxis(DataGraphHelper dataGraphHelper)
         : base(dataGraphHelper) {
-            m_DataGraph = (DataGraphT)dataGraphHelper.DataGraphT;
+            m_DataGraph = dataGraphHelper.DataGraphT;
             }
         #endregion Constructor
 

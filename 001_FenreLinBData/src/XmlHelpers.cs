@@ -106,8 +106,7 @@ namespace FenreLin.BData
 
         public Pen ToPen()
         {
-            Pen ret = new Pen(ColorXml.ToColor(), Width);
-            return ret;
+            return new Pen(ColorXml.ToColor(), Width);
         }
     };
 
@@ -156,18 +155,18 @@ namespace FenreLin.BData
         /// <summary>
         /// Malformed XML yields null instead of an exception.
         /// </summary>
-        public object DeserializeFromString(string eventStringXml)
+        public object DeserializeFromString(string xml)
         {
-            StringReader reader = new StringReader(eventStringXml);
-            object xmlEvents = null;
+            StringReader reader = new StringReader(xml);
+            object result = null;
             try
             {
-                xmlEvents = xmlSerializer.Deserialize(reader);
+                result = xmlSerializer.Deserialize(reader);
             }
             catch { }
             reader.Close();
 
-            return xmlEvents;
+            return result;
         }
 
 
