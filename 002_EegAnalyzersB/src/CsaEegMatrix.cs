@@ -88,8 +88,8 @@ namespace EegAnalyzersB
         }
     }
 
-    private int m_maxFreqRangeHz = 30;
-    private int m_numberOfPointsInFFT = 128;
+    private int m_maxFreqRangeHz = c_maxFreqRangeHz;
+    private int m_numberOfPointsInFFT = c_numberOfPointsInFFT;
     private int m_numberOfSecondsForFFT;
     public int NumberOfPointsInFFT { get { return m_numberOfPointsInFFT; } }
     public int NumberOfSecondsForFFT

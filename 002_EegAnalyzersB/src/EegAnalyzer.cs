@@ -396,8 +396,7 @@ namespace EegAnalyzersB
 		/// <returns>None</returns>
 		public static string GetAssemblyDirectory()
 		{
-			string codeBase = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
-			return(codeBase);
+			return Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 		}
 
 		/// <summary>
@@ -431,10 +430,8 @@ namespace EegAnalyzersB
 		/// </summary>
 		public static string GetApplicationDirectory()
 		{
-			string appPath = Path.GetDirectoryName(GetApplicationPath())
+			return Path.GetDirectoryName(GetApplicationPath())
 				+ Path.DirectorySeparatorChar;
-
-			return appPath;
 		}
 
 		/// <summary>
@@ -561,8 +558,7 @@ namespace EegAnalyzersB
 			// Seconds since 1970 are shifted to seconds since 1601 and scaled to 100 ns ticks for
 			// FILETIME. Both epochs are parsed with the current culture.
 			long fileTime = (systemTime + epoch1601DiffSec)*10000000;
-			DateTime start = DateTime.FromFileTimeUtc(fileTime);
-			return start;
+			return DateTime.FromFileTimeUtc(fileTime);
 		}
 
 		#endregion // Common EegAnalyzer static utility helpers
@@ -673,8 +669,7 @@ namespace EegAnalyzersB
 			{
 				divisor *= i;
 			}
-			Int32 number  = (int)(divident/divisor);
-			return number;
+			return (int)(divident/divisor);
 		}
 
 		// most common format of the time span is HH:MM:SS.fraction -
@@ -709,9 +704,9 @@ namespace EegAnalyzersB
 					// TimeSpan.Parse rejects hours of 24 or more, so the leading hours are folded
 					// into days: "25:30:00" becomes "1.1:30:00". A second failure leaves 0
 					// seconds.
-					string days = str.Substring(0, index);
+					string hoursText = str.Substring(0, index);
 
-					int hours = int.Parse(days);
+					int hours = int.Parse(hoursText);
 					int extraDays = hours/24;
 					hours %= 24;
 
@@ -828,7 +823,7 @@ namespace EegAnalyzersB
 			}
 
 			// miliseconds of recording time
-			double recMs = (endScan - m_startScan)*1000.0/(double)m_examTechInfo.sampleRate;
+			double recMs = (endScan - m_startScan)*1000.0/m_examTechInfo.sampleRate;
 			// miliseconds of processing time
 			double procMs = DateTime.Now.Subtract(m_startTime).TotalMilliseconds;
 			// the speed factor: 1.0 real-time, 2.0 double speed fast forward
@@ -894,7 +889,7 @@ namespace EegAnalyzersB
 			{
 				// chChecked holds indexes into channels; each must be within channels' bounds or
 				// the lookup throws.
-				Int16 chInd = (Int16)m_examTechInfo.chChecked[i];
+				Int16 chInd = m_examTechInfo.chChecked[i];
 				string name = m_examTechInfo.channels[chInd].name;
 				DataChannelInfo chInfo
 					= new DataChannelInfo(name,
@@ -1190,7 +1185,7 @@ namespace EegAnalyzersB
 				return 1;
 			}
 
-			long scan = (long)ev.scan;
+			long scan = ev.scan;
 
 			// body string pass epoch values
 			string body = null;
@@ -1247,11 +1242,11 @@ namespace EegAnalyzersB
 					// clock start, not a value converted from the scan number.
 					var examDateTime = startDateTime.AddSeconds(ev.time);
 
-					var ev1 = new DataEvent(examDateTime, ev.type, null, ev.source, ev.text);
-					ev1.body = body;
+					var dataEvent = new DataEvent(examDateTime, ev.type, null, ev.source, ev.text);
+					dataEvent.body = body;
 					// In tree mode events reach only subscribers of OnEventGenerated; when nothing
 					// is subscribed, the event is dropped entirely, time breaks included.
-					OnEventGenerated(ev1);
+					OnEventGenerated(dataEvent);
 				}
 			}
 			else if (UseEegBuffer)
@@ -1287,11 +1282,11 @@ namespace EegAnalyzersB
 				// based on the event scan and elapsed seconds construct the dateTime,
 				var examDateTime = m_eegBuffer.Clock.StartDateTime.AddSeconds(ev.time);
 
-				var ev1 = new DataEvent(examDateTime, ev.type, null, ev.source, ev.text);
-				ev1.body = body;
+				var dataEvent = new DataEvent(examDateTime, ev.type, null, ev.source, ev.text);
+				dataEvent.body = body;
 				// Duplicate events with identical content are not stored twice, so the client may
 				// send the same events again after a seek.
-				EegEvents.AddEventIfUniqueByContent(ev1);
+				EegEvents.AddEventIfUniqueByContent(dataEvent);
 			}
 
 			return 1; 
@@ -1316,7 +1311,7 @@ namespace EegAnalyzersB
 					continue;
 				}
 
-				long scan = (long)ev.scan;
+				long scan = ev.scan;
 
 				// body string pass epoch values
 				string body = null;
@@ -1363,9 +1358,9 @@ namespace EegAnalyzersB
 						var startDateTime = m_dataSource.Clock.StartDateTime;
 						var examDateTime = startDateTime.AddSeconds(ev.time);
 
-						var ev1 = new DataEvent(examDateTime, ev.type, null, ev.source, ev.text);
-						ev1.body = body;
-						OnEventGenerated(ev1);
+						var dataEvent = new DataEvent(examDateTime, ev.type, null, ev.source, ev.text);
+						dataEvent.body = body;
+						OnEventGenerated(dataEvent);
 					}
 				}
 				else if (UseEegBuffer)
@@ -1401,9 +1396,9 @@ namespace EegAnalyzersB
 					// based on the event scan and elapsed seconds construct the dateTime,
 					var examDateTime = m_eegBuffer.Clock.StartDateTime.AddSeconds(ev.time);
 
-					var ev1 = new DataEvent(examDateTime, ev.type, null, ev.source, ev.text);
-					ev1.body = body;
-					EegEvents.AddEventIfUniqueByContent(ev1);
+					var dataEvent = new DataEvent(examDateTime, ev.type, null, ev.source, ev.text);
+					dataEvent.body = body;
+					EegEvents.AddEventIfUniqueByContent(dataEvent);
 				}
 			}
 
@@ -1498,8 +1493,8 @@ namespace EegAnalyzersB
 						// save new examInfo
 						m_examTechInfo = examTechInfo;
 						// some params require that all data sources are reset
-						if ( ((compare & 2) != 0)
-							|| ((compare & 1) != 0)	)
+						if ( ((compare & (int)ExamTechInfoDifference.Montage) != 0)
+							|| ((compare & (int)ExamTechInfoDifference.CheckedChannels) != 0)	)
 						{
 							if (this.RunAnalyzerState == RunAnalyzerState.Running)
 							{
@@ -1543,7 +1538,7 @@ namespace EegAnalyzersB
 					// save new examInfo
 					m_examTechInfo = examTechInfo;
 
-					if ( (compare & 2) != 0)
+					if ( (compare & (int)ExamTechInfoDifference.Montage) != 0)
 					{
 						// add or remove channels
 						if (this.RunAnalyzerState == RunAnalyzerState.Running)
@@ -1556,7 +1551,7 @@ namespace EegAnalyzersB
 							StartAnalyzer();
 						}
 					}
-					else if ( (compare & 1) != 0 )
+					else if ( (compare & (int)ExamTechInfoDifference.CheckedChannels) != 0 )
 					{
 						// some params require that all data sources are reset
 						if (this.RunAnalyzerState == RunAnalyzerState.Running)

@@ -277,10 +277,10 @@ namespace EegAnalyzersB
             float[] nextXForLine = new float[maxLines];
             foreach (DataEvent dataEvent in m_eegBuffer.Events.Events)
             {
-                int iEvScan = EegScanToPixel(m_eegBuffer.Clock.DateTimeToScan(dataEvent.DateTime));
+                int eventX = EegScanToPixel(m_eegBuffer.Clock.DateTimeToScan(dataEvent.DateTime));
                 // Events whose scan maps outside the trace area are skipped, so the event text
                 // always starts inside it.
-                if (iEvScan < m_eegRect.Left || iEvScan >= m_eegRect.Right)
+                if (eventX < m_eegRect.Left || eventX >= m_eegRect.Right)
                     continue;
 
                 float textWidth = m_graphics.MeasureString(dataEvent.text, m_eventsFont).Width;
@@ -290,15 +290,15 @@ namespace EegAnalyzersB
                 // at all.
                 for (int i = 0; i < nextXForLine.Length; i++)
                 {
-                    if (iEvScan < nextXForLine[i])
+                    if (eventX < nextXForLine[i])
                         continue;
                     // This reserves the row up to the end of the text plus a 20 pixel gap. With an
                     // event at x = 300 and a 60 pixel wide text, the next text in this row can
                     // start no earlier than x = 380.
-                    nextXForLine[i] = iEvScan + textWidth + 20;
+                    nextXForLine[i] = eventX + textWidth + 20;
                     int deltaY = (int)(textHeight * i);
 
-                    m_graphics.DrawString(dataEvent.text, m_eventsFont, m_eventsBrush, iEvScan, deltaY + m_eegRect.Top);
+                    m_graphics.DrawString(dataEvent.text, m_eventsFont, m_eventsBrush, eventX, deltaY + m_eegRect.Top);
                     break;
                 }
             }

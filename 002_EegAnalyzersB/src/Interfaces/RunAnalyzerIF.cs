@@ -22,7 +22,7 @@ namespace EegAnalyzersB.Interfaces
     /// The marshaller takes the array length from parameter 0, so numberOfArrayElements must match
     /// the data passed.
     /// </summary>
-    int FeedData(int numberOfArrayElements, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)] float[] dataArray, uint scanNumber, double timeMsec);
+    int FeedData(int numberOfArrayElements, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)] float[] dataArray, uint scanNumber, double timeSec);
     int FeedOneEvent(string eventStringXml);
     int FeedEvents(string eventsStringXml);
     int StartAnalyzer();
